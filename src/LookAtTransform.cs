@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class LookAtTransform : MonoBehaviour 
+{
+	public Transform m_Target;
+	public bool		immediate; 
+
+	public float	m_MaxRotPerSec = 180.0f;
+
+	void Start () 
+	{
+	}
+
+	void Update () 
+	{
+		OrientToTarget(immediate);
+	}
+
+	void  OrientToTarget( bool Instant = false ) 
+	{
+		if( m_Target != null )
+		{
+			Vector3 tmp = m_Target.position - transform.position;
+			// Angle from the X axis to the target, in degrees.
+			float zMove = Mathf.Atan2(tmp.y, tmp.x) * Mathf.Rad2Deg;
+
+			// The lerp factor grows with Time.time, so the turn gets faster the longer the scene
+			// has run; the instant path is offset by -90 so that up faces the target.
+			if( !Instant ) 
+				transform.rotation = Quaternion.Lerp (transform.rotation,Quaternion.Euler( new Vector3( 0, 0, zMove ) ) , Time.time * (m_MaxRotPerSec/360.0f) * CustomDelta.INSTANCE.GetDeltaTime() );
+			else
+				transform.rotation = Quaternion.Euler( new Vector3( 0, 0, zMove - 90) );
+		}
+	}
+
+}

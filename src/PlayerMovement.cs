@@ -1,0 +1,32 @@
+using UnityEngine;
+
+//Le RequireComponement ajoutera automatiquement les composants si non existant
+//En plus du composant demander à l’ajout du scpit
+[RequireComponent(typeof(Rigidbody2D))]
+public class PlayerMovement : MonoBehaviour
+{   private Rigidbody2D Body;
+    private Vector2 Speed;
+
+    public float Damping;
+    public float Velocity;
+
+    private Vector2 CurrentInputDir;
+
+    void Start()
+    {
+        Body = GetComponent<Rigidbody2D>();
+    }
+
+    void Update()
+    {
+        CurrentInputDir.x = Input.GetAxis("Horizontal");
+        CurrentInputDir.y = Input.GetAxis("Vertical");
+    }
+
+    void FixedUpdate()
+    {
+        // Moves by the raw input each physics step, so speed depends on the fixed step and
+        // Velocity and Damping are not used.
+        Body.MovePosition(Body.transform.position + new Vector3(CurrentInputDir.x, CurrentInputDir.y, 0));
+    }
+}
