@@ -1,4 +1,9 @@
 using UnityEngine;
+public enum AutoTargetType
+{
+	ClosestPlayer,
+	ClosestEnnemy
+};
 
 /// <summary>
 /// Turns toward a target each frame and, when m_ManageMove is set, also pulls itself toward it.
@@ -27,12 +32,13 @@ public class BulletMissile : MonoBehaviour {
 				Player[] Players = GameData.INSTANCE.m_Players;
 				Transform ClosestPlayer = Players [0].transform;
 				float distance = Vector2.Distance (transform.position, ClosestPlayer.position);
-				// The loop compares against the first entry's distance only, since distance is
-				// never updated when a closer one is found.
 				for (int i=1; i<Players.Length; ++i) {
 						float tdist = Vector2.Distance (transform.position, Players [i].transform.position);
 						if (tdist < distance)
+						{
 								ClosestPlayer = Players [i].transform;
+								distance = tdist;
+						}
 				}
 				m_Target=ClosestPlayer;
 				break;
@@ -43,11 +49,14 @@ public class BulletMissile : MonoBehaviour {
 				if (Ennemys.Length > 0)
 				{
 					Transform ClosestEnnemy = Ennemys[0].transform;
-					float distance = Vector2.Distance (transform.position, ClosestEnnemy.position);
+					distance = Vector2.Distance (transform.position, ClosestEnnemy.position);
 						for (int i=1; i<Ennemys.Length; ++i) {
 							float tdist = Vector2.Distance (transform.position, Ennemys [i].transform.position);
 							if (tdist < distance)
+							{
 								ClosestEnnemy = Ennemys [i].transform;
+								distance = tdist;
+							}
 						}
 						m_Target=ClosestEnnemy;
 				}
@@ -93,7 +102,10 @@ public class BulletMissile : MonoBehaviour {
 				for (int i=1; i<Players.Length; ++i) {
 					float tdist = Vector2.Distance (transform.position, Players [i].transform.position);
 					if (tdist < distance)
+					{
 						ClosestPlayer = Players [i].transform;
+						distance = tdist;
+					}
 				}
 				m_Target=ClosestPlayer;
 				break;
@@ -102,11 +114,14 @@ public class BulletMissile : MonoBehaviour {
 				if (Ennemys.Length > 0)
 				{
 					Transform ClosestEnnemy = Ennemys[0].transform;
-					float distance = Vector2.Distance (transform.position, ClosestEnnemy.position);
+					distance = Vector2.Distance (transform.position, ClosestEnnemy.position);
 					for (int i=1; i<Ennemys.Length; ++i) {
 						float tdist = Vector2.Distance (transform.position, Ennemys [i].transform.position);
 						if (tdist < distance)
+						{
 							ClosestEnnemy = Ennemys [i].transform;
+							distance = tdist;
+						}
 					}
 					m_Target=ClosestEnnemy;
 				}

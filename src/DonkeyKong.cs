@@ -3,6 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+public enum DonkeyState
+{
+    spawning,
+    Patroling,
+    Shooting,
+    Damaged
+};
 
 /// <summary>
 /// Boss state machine: descends to m_SpawnedPos, patrols, pauses to throw a barrel, is stunned on

@@ -223,12 +223,13 @@ public class Ennemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Does not clear m_Dead, so an enemy marked dead stays non-colliding after reset.
+    /// Brings the enemy back to full HP, alive and colliding again.
     /// </summary>
     public void reset()
     {
         m_CurrentHP = m_MaxHP;
         m_WeKnowHeIsDead = false;
+        m_Dead = false;
         m_Renderer.sprite = m_NormalSprite;
         m_CurTimeStaySpriteHit = m_TimeStaySpriteHit;
     }

@@ -204,11 +204,11 @@ public class Player : MonoBehaviour, GameStateManager.OnGameStateChangeListener
             WeaponCollectable wc = other.GetComponent<WeaponCollectable>();
             if (wc != null)
             {
-                if (wc.m_Primary != TypeCaptureable.NONE)
+                if (wc.m_Primary != WeaponListing.WeaponsPrimaryEnum.NONE)
                 {
                     WaponManager.addPrimary(wc.m_Primary);
                 }
-                else if (wc.m_Secondary != TypeCaptureable.NONE)
+                else if (wc.m_Secondary != WeaponListing.WeaponSecondaryEnum.NONE)
                 {
                     WaponManager.addSecondary(wc.m_Secondary);
                 }

@@ -1,4 +1,10 @@
 using UnityEngine;
+public enum DeathState
+{
+    NONE,
+    WaitRespawn,
+    Invulnerable
+};
 
 [System.Serializable]
 public class PlayerDeathManager

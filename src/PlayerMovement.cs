@@ -25,8 +25,8 @@ public class PlayerMovement : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Moves by the raw input each physics step, so speed depends on the fixed step and
-        // Velocity and Damping are not used.
-        Body.MovePosition(Body.transform.position + new Vector3(CurrentInputDir.x, CurrentInputDir.y, 0));
+        // Eases Speed toward the normalized input times Velocity by Damping, as PlayerMotion does.
+        Speed = Vector2.Lerp(Speed, CurrentInputDir.normalized * Velocity, Damping);
+        Body.MovePosition(Body.position + Speed * Time.fixedDeltaTime);
     }
 }

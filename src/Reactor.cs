@@ -1,4 +1,10 @@
 using UnityEngine;
+public enum ReactorState
+{
+    min,
+    med,
+    max
+};
 
 /// <summary>
 /// Shows one thruster sprite depending on vertical input: min when moving down, med when idle, max

@@ -126,7 +126,7 @@ public class TetrisArray : MonoBehaviour {
                 {
                     ElementIndex = j + i * (int)m_ArraySize.x;
                     block = m_TetrisArray[ElementIndex].GetComponent<TetrisBlock>();
-                    block.Disapear();
+                    block.Disapear(false);
                 }
             }
         }
@@ -134,8 +134,8 @@ public class TetrisArray : MonoBehaviour {
 	}
 
     /// <summary>
-    /// A line is breakable only when every block in it is Down. A missing TetrisBlock component
-    /// counts as Down.
+    /// A line is breakable only when every block in it is shot dead and Down. A missing TetrisBlock
+    /// component counts as Down.
     /// </summary>
     public bool GetLineBreakable ( int LineIndex )
     {
@@ -150,7 +150,7 @@ public class TetrisArray : MonoBehaviour {
             ElementIndex = i + LineIndex * (int)m_ArraySize.x;
 
             block = m_TetrisArray[ElementIndex].GetComponent<TetrisBlock>();
-            if(block != null && block.GetState() != TetrisBlockState.Down)
+            if(block != null && (block.GetState() != TetrisBlockState.Down || block.GetComponent<Ennemy>().m_CurrentHP > 0))
                 Breakable = false;
             else
                 CountDown++;

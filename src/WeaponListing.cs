@@ -75,7 +75,7 @@ public class WeaponListing : MonoBehaviour {
     }
 
     /// <summary>
-    /// PRIMARY_BASE is returned for any input string.
+    /// Only "primary_base" is recognized. Any other string maps to NONE.
     /// </summary>
     public WeaponListing.WeaponsPrimaryEnum getPrimaryEnumForString(string str)
     {
@@ -84,7 +84,7 @@ public class WeaponListing : MonoBehaviour {
             return WeaponListing.WeaponsPrimaryEnum.PRIMARY_BASE;
         }
 
-        return WeaponListing.WeaponsPrimaryEnum.PRIMARY_BASE;
+        return WeaponListing.WeaponsPrimaryEnum.NONE;
 
 
     }
