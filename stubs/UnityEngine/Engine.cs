@@ -168,58 +168,60 @@ namespace UnityEngine
             }
         }
 
+        static void Collect(GameObject go, List<GameObject> tree)
+        {
+            tree.Add(go);
+            foreach (Transform child in go.transform)
+            {
+                Collect(child.gameObject, tree);
+            }
+        }
+
+        /// <summary>OnDisable, then OnDestroy, on every script while all components still exist.</summary>
         static void DestroyNow(Object o)
         {
             if (o.m_Destroyed)
             {
                 return;
             }
+            List<GameObject> tree = new List<GameObject>();
+            List<Component> parts = new List<Component>();
             if (o is GameObject go)
             {
-                bool active = go.activeInHierarchy;
-                foreach (Transform child in go.transform)
-                {
-                    DestroyNow(child.gameObject);
-                }
-                foreach (Component c in go.m_Components.ToArray())
-                {
-                    DestroyComponent(c, active);
-                }
-                go.m_Destroyed = true;
-                if (go.transform.parent != null)
-                {
-                    go.transform.parent.m_Children.Remove(go.transform);
-                }
-                s_Objects.Remove(go);
-            }
-            else if (o is Component c)
-            {
-                DestroyComponent(c, c.gameObject.activeInHierarchy);
-                c.gameObject.m_Components.Remove(c);
+                Collect(go, tree);
+                tree.ForEach(g => parts.AddRange(g.m_Components));
             }
             else
             {
-                o.m_Destroyed = true;
+                parts.Add((Component)o);
             }
-        }
-
-        static void DestroyComponent(Component c, bool active)
-        {
-            if (c.m_Destroyed)
+            List<Behaviour> live = parts.FindAll(c => c is Behaviour b && b.m_Awoken && !b.m_Destroyed).ConvertAll(c => (Behaviour)c);
+            foreach (Behaviour b in live.FindAll(b => b.m_Enabled && b.gameObject.activeInHierarchy))
             {
-                return;
+                b.Enabled(false);
+                Call(b, "OnDisable");
             }
-            if (c is Behaviour b && b.m_Awoken)
+            live.ForEach(b => Call(b, "OnDestroy"));
+            foreach (Component c in parts)
             {
-                if (active && b.m_Enabled)
-                {
-                    b.Enabled(false);
-                    Call(b, "OnDisable");
-                }
-                Call(b, "OnDestroy");
+                c.m_Destroyed = true;
+                s_Coroutines.ForEach(co => { if (co.m_Owner == c) co.m_Done = true; });
             }
-            c.m_Destroyed = true;
-            s_Coroutines.ForEach(co => { if (co.m_Owner == c) co.m_Done = true; });
+            foreach (GameObject g in tree)
+            {
+                g.m_Destroyed = true;
+                s_Objects.Remove(g);
+            }
+            Component part = o as Component;
+            if (part != null)
+            {
+                part.gameObject.m_Components.Remove(part);
+            }
+            Transform t = o is GameObject root ? root.transform : null;
+            if (t != null && t.parent != null)
+            {
+                t.parent.m_Children.Remove(t);
+            }
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
