@@ -39,6 +39,7 @@ public static class Runner
     {
         Host.Log = message => output.WriteLine("[" + Host.Frame + "] " + message);
         int number = 0;
+        string released = null;
         foreach (string raw in lines)
         {
             number++;
@@ -57,15 +58,23 @@ public static class Runner
             {
                 case "wait":
                     Host.Step(int.Parse(arg));
+                    released = null;
                     break;
                 case "hold":
                 case "release":
-                    Press(arg, words[0] == "hold");
-                    break;
                 case "tap":
-                    Press(arg, true);
-                    Host.Step();
-                    Press(arg, false);
+                    // A release needs a frame to be seen before the same name is pressed again.
+                    if (words[0] != "release" && arg == released)
+                    {
+                        Host.Step();
+                    }
+                    Press(arg, words[0] != "release");
+                    if (words[0] == "tap")
+                    {
+                        Host.Step();
+                        Press(arg, false);
+                        released = arg;
+                    }
                     break;
                 case "axis":
                     string[] axis = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);

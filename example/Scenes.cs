@@ -156,7 +156,8 @@ public static partial class Scenes
         B.Add<EndBossManager>(B.Obj("EndBossManager"), "m_Pannel", result, "m_DisplayTime", 3f);
         B.Add<ExitKey>(B.Obj("ExitKey"), "m_ExitPannel", exitPanel, "m_ExitPannelLog", exitLog, "m_TextYes", Label("Yes", exitLog.transform, "YES", -1),
             "m_TextNo", Label("No", exitLog.transform, "NO", 1), "m_Music", Music());
-        B.Add<GameJoltApiTestScript>(B.Obj("GameJolt"), "askConnect", false, "m_LeaderBoard", Board(insert.transform));
+        LeaderBoardManager board = Board(insert.transform);
+        B.Add<GameJoltApiTestScript>(B.Obj("GameJolt"), "askConnect", false, "m_LeaderBoard", board);
         B.Add<SpawnCollectible>(B.Obj("SpawnCollectible"), "m_WeaponCollectible", s_WeaponCollectible);
         B.Obj("CaptureScreenShot").AddComponent<CaptureScreenShot>();
         B.Add<TilingBG>(B.SpriteObj("Background"), "m_Speed", new Vector2(0, 0.1f));

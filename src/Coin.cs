@@ -76,6 +76,7 @@ public class Coin : MonoBehaviour {
 		transform.localRotation = new Quaternion ();
 		m_CurDir = Dir;
 		m_SpawnTarget = pos + Dir;
+		m_KiteTime = 0.0f;
 
 		m_PreviousTimeScale = TS;
 		

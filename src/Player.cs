@@ -24,8 +24,7 @@ public class Player : MonoBehaviour, GameStateManager.OnGameStateChangeListener
     private Rigidbody2D Body;
 
     /// <summary>
-    /// A frame countdown after a teleport before the ship shows again; it resets to 2 after the
-    /// first time.
+    /// A frame countdown after a teleport before the ship shows again.
     /// </summary>
     int m_FrameBeforeShow = 1;
 
@@ -57,7 +56,7 @@ public class Player : MonoBehaviour, GameStateManager.OnGameStateChangeListener
             m_FrameBeforeShow--;
             if(m_FrameBeforeShow == 0)
             {
-                m_FrameBeforeShow = 2;
+                m_FrameBeforeShow = 1;
                 DeathManager.m_DebugInvul = false;
                 Body.isKinematic = false;
                 Teleport.m_TeleportedLastFrame = false;
