@@ -35,7 +35,7 @@ public class TitleAndGameStateTests
         Play.Script("tap Submit");
         Assert.Equal("ABC", PlayerPrefs.GetString("playerName"));
         Assert.False(window.m_NameCanvas.enabled);
-        Assert.Equal("Title", Application.loadedLevelName);
+        Assert.Equal(0, Application.loadedLevel);
         Text insert = window.m_InsertCoin.GetComponent<Text>();
         Assert.True(insert.gameObject.activeSelf);
         System.Collections.Generic.HashSet<Sprite> logos = new System.Collections.Generic.HashSet<Sprite>();
@@ -50,7 +50,7 @@ public class TitleAndGameStateTests
         Assert.True(blinks >= 2);
         Assert.Equal(4, logos.Count); // null, then the three sprites
         Play.Script("tap Submit", "wait 1");
-        Assert.Equal("Game", Application.loadedLevelName);
+        Assert.Equal(1, Application.loadedLevel);
     }
 
     // Name rules: first frame's keys skipped, letters/digits only, three at most, Backspace stops at empty, no start without a name.
@@ -69,7 +69,7 @@ public class TitleAndGameStateTests
         Play.Script("tap Submit", "wait 1");
         Assert.Equal("Player name too short.", window.errorMessage.text);
         Assert.True(window.errorMessage.enabled);
-        Assert.Equal("Title", Application.loadedLevelName);
+        Assert.Equal(0, Application.loadedLevel);
         Assert.False(PlayerPrefs.HasKey("playerName"));
     }
 
@@ -130,7 +130,7 @@ public class TitleAndGameStateTests
         Assert.False(state == null);
         Play.Script("touch 3", "wait 2");
         Assert.True(state == null);
-        Assert.Equal("Game", Application.loadedLevelName);
+        Assert.Equal(1, Application.loadedLevel);
     }
 
     // Job 15: game over posts the score under the stored name; the ten best come back as rows; the best is kept.
@@ -275,7 +275,7 @@ public class TitleAndGameStateTests
     {
         Play.Load("Game");
         Play.Frames(1);
-        EndBossManager result = Play.Find<EndBossManager>();
+        EndBossManager result = EndBossManager.INSTANCE;
         Renderer warning = ShowAndHide.INSTANCE.GetComponent<Renderer>();
         Assert.False(warning.enabled);
         result.DisplayBossResult();

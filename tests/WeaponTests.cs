@@ -15,7 +15,7 @@ public class WeaponTests
 
     static Bullet[] Flying(int type)
     {
-        return Pool(type).GetComponentsInChildren<Bullet>().Where(b => b.gameObject.activeSelf).ToArray();
+        return Play.All<Bullet>().Where(b => b.m_Type == type).ToArray();
     }
 
     // Job 5: Fire2 fires the primary, the secondary and the drone; a hit takes HP and flashes the enemy;

@@ -33,7 +33,7 @@ namespace UnityEngine
         internal static List<GameObject> s_Objects = new List<GameObject>();
         internal static List<Component> s_Components = new List<Component>();
         internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static List<(Object obj, float time)> s_Destroys = new List<(Object, float)>();
+        static List<Object> s_Destroys = new List<Object>();
         internal static bool s_Building;
         internal static bool s_InFrame;
         internal static bool s_EndOfFramePhase;
@@ -160,11 +160,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object o, float delay)
+        internal static void Destroy(Object o)
         {
             if ((object)o != null && !o.m_Destroyed)
             {
-                s_Destroys.Add((o, Time.time + delay));
+                s_Destroys.Add(o);
             }
         }
 
@@ -362,18 +362,11 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            while (true)
+            while (s_Destroys.Count > 0)
             {
-                List<(Object obj, float time)> due = s_Destroys.FindAll(d => d.time <= Time.time + 1e-4f);
-                if (due.Count == 0)
-                {
-                    break;
-                }
-                s_Destroys.RemoveAll(d => d.time <= Time.time + 1e-4f);
-                foreach ((Object obj, float time) d in due)
-                {
-                    DestroyNow(d.obj);
-                }
+                List<Object> due = new List<Object>(s_Destroys);
+                s_Destroys.Clear();
+                due.ForEach(DestroyNow);
             }
             s_Components.RemoveAll(c => c.m_Destroyed);
             if (Application.s_PendingLevel >= 0)
@@ -398,7 +391,6 @@ namespace UnityEngine
             s_Components.RemoveAll(c => c.m_Destroyed);
             Physics2D.s_Contacts.Clear();
             Application.loadedLevel = index;
-            Application.loadedLevelName = Host.s_Scenes[index].name;
             s_Building = true;
             try
             {
@@ -511,15 +503,12 @@ namespace UnityEngine
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_FrameDelta; } }
         public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
-        public static float timeScale = 1f;
     }
 
     public static class Application
     {
         internal static int s_PendingLevel = -1;
         public static int loadedLevel { get; internal set; }
-        public static string loadedLevelName { get; internal set; }
-        public static bool isPlaying { get { return true; } }
 
         public static void LoadLevel(int index) { s_PendingLevel = index; }
 
@@ -548,8 +537,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
     }
 
     public static class PlayerPrefs
@@ -582,8 +569,6 @@ namespace UnityEngine
 
         public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
 
-        public static float value { get { return (float)s_Random.NextDouble(); } }
-
         public static Vector3 insideUnitSphere
         {
             get
@@ -596,15 +581,6 @@ namespace UnityEngine
                         return v;
                     }
                 }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector3 v = insideUnitSphere;
-                return new Vector2(v.x, v.y);
             }
         }
     }

@@ -47,13 +47,10 @@ namespace UnityEngine
         }
 
         public static float GetAxis(string name) { return s_Axes.TryGetValue(name, out float v) ? v : 0; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
         public static bool GetButton(string name) { return s_Held.Contains(name); }
         public static bool GetButtonDown(string name) { return s_Held.Contains(name) && !s_Previous.Contains(name); }
         public static bool GetButtonUp(string name) { return !s_Held.Contains(name) && s_Previous.Contains(name); }
-        public static bool GetKey(KeyCode key) { return GetButton("key:" + key); }
         public static bool GetKeyDown(KeyCode key) { return GetButtonDown("key:" + key); }
-        public static bool GetKeyUp(KeyCode key) { return GetButtonUp("key:" + key); }
 
         public static bool anyKeyDown
         {

@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-        public int GetInstanceID() { return m_Id; }
-
         static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -49,18 +47,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Serializer.Clone(original); }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = Instantiate(original);
-            Transform t = clone is GameObject g ? g.transform : ((Component)(Object)clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
-
-        public static void Destroy(Object o) { Engine.Destroy(o, 0); }
-
-        public static void Destroy(Object o, float delay) { Engine.Destroy(o, delay); }
+        public static void Destroy(Object o) { Engine.Destroy(o); }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find<T>().ToArray(); }
 
@@ -139,25 +126,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            List<T> list = new List<T>(GetComponents<T>());
-            foreach (Transform child in transform)
-            {
-                if (child.gameObject.activeInHierarchy)
-                {
-                    list.AddRange(child.gameObject.GetComponentsInChildren<T>());
-                }
-            }
-            return list.ToArray();
-        }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
@@ -202,8 +170,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 
         public T GetComponentInParent<T>()
         {
@@ -264,16 +230,6 @@ namespace UnityEngine
         {
             Engine.s_Coroutines.ForEach(c => { if (c.m_Owner == this) c.m_Done = true; });
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.m_Done = true;
-            }
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -285,11 +241,7 @@ namespace UnityEngine
         internal List<Transform> m_Children = new List<Transform>();
 
         public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
-
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
@@ -332,8 +284,6 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
 
-        public void Translate(Vector3 v) { position += rotation * v; }
-
         public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -366,11 +316,6 @@ namespace UnityEngine
             {
                 Engine.Activate(gameObject, !was);
             }
-        }
-
-        public Transform Find(string n)
-        {
-            return m_Children.Find(c => c.name == n);
         }
     }
 }
