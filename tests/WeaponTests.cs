@@ -85,6 +85,20 @@ public class WeaponTests
         Assert.True(above.m_CurrentHP < above.m_MaxHP);
     }
 
+    // Rule: a bullet hits when the two hit boxes' radii overlap (0.5 and 0.1 reach 0.51), not only
+    // inside the enemy's radius less the bullet's.
+    [Fact]
+    public void BulletHitsWhereHitBoxesOverlap()
+    {
+        PlayerTests.Quiet();
+        Ennemy foe = PlayerTests.Foe("m_BaseEnnemy", 0, 0);
+        Transform gun = Build.Obj("Gun", null, 0.495f, -3).transform;
+        Play.Frames(1);
+        BulletsPool.INSTANCE.SpawnBullet(gun, true, 0, 0);
+        Play.Frames(30);
+        Assert.Equal(foe.m_MaxHP - 1, foe.m_CurrentHP);
+    }
+
     // Job 6: a laser beam stops at the first enemy and damages it by ticks (the laser drone, beside the
     // ship's gun line).
     [Fact]
