@@ -79,6 +79,8 @@ public static class Bosses
         Rotate spin = B.Add<Rotate>(barrelSprite, "m_Speed", new Vector3(0, 0, -540));
         spin.enabled = false;
         Foe(barrel, 3, 2, barrelSprite, 0.45f);
+        // Bullets hit the barrel by its hit box; without a live collider the boss's own lasers pass it.
+        barrel.GetComponent<BoxCollider2D>().enabled = false;
         B.Add<Bareel>(barrel, "m_Weapon", Gun(barrel.transform, "BarrelGun", 0, 0, 1, false, -40, 0, 40), "m_SpriteRotate", spin,
             "m_Speed", 2.5f, "m_Dir", B.Obj("BarrelDir", barrel.transform));
 
@@ -110,7 +112,7 @@ public static class Bosses
             lasers[i] = laser;
         }
         B.Add<DonkeyKong>(ape, "m_TimeBetweenShots", 2.5f, "m_bareel", barrel, "m_MaxHP", 9, "m_CurHp", 9, "m_HeadStun", stun, "m_StunTime", 1f,
-            "m_BareelStartPos", B.Obj("BarrelStart", ape.transform, 0, -1).transform, "m_LaserExplosionSprite", s_Explosion,
+            "m_BareelStartPos", B.Obj("BarrelStart", t, 0, 4).transform, "m_LaserExplosionSprite", s_Explosion,
             "m_NotActivatedLaser", notActivated, "m_Lasers", lasers, "m_SpriteDead", dead, "m_Floor", B.SpriteObj("DonkeyFloor", t, 0, 8),
             "m_SpawnedPos", B.Obj("DonkeySpawned", t, -4, 5).transform);
         B.Add<Boss>(root, "m_BossEnnemy", ennemy);

@@ -13,7 +13,7 @@ public class EndBossManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        INSTANCE = this;
+        
     }
 
     // Update is called once per frame

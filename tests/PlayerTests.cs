@@ -147,7 +147,12 @@ public class PlayerTests
         Assert.Equal(1, d.m_LifeLeft);
         Obj.Destroy(rammer.gameObject);
         Play.Frames(250);
-        p.m_HitBox.SetHit();
+        Laser beam = Obj.Instantiate(WeaponListing.INSTANCE.Laser03).GetComponent<Laser>();
+        Build.Set(beam, "UseMaxLenght", true);
+        Build.Set(beam, "m_AutoFire", true);
+        beam.transform.position = new Vector3(0, -2, 0);
+        beam.transform.rotation = Quaternion.Euler(0, 0, 180);
+        Play.Frames(10);
         Assert.Equal(0, d.m_LifeLeft);
         Assert.False(d.m_ImagesLives[0].activeSelf);
         Play.Frames(1);

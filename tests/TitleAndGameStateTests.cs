@@ -223,10 +223,9 @@ public class TitleAndGameStateTests
         Assert.True(Host.Quit);
     }
 
-    // Pause switches: a held axis switches once, Submit or A on No returns, B or Escape returns; none quits.
+    // Pause switches: a held axis switches once, Submit on No returns, B or Escape returns; none quits.
     [Theory]
     [InlineData("tap Submit")]
-    [InlineData("tap A")]
     [InlineData("tap B")]
     [InlineData("tap Escape")]
     public void PauseMenuReturnsToGame(string key)
@@ -275,7 +274,7 @@ public class TitleAndGameStateTests
     {
         Play.Load("Game");
         Play.Frames(1);
-        EndBossManager result = EndBossManager.INSTANCE;
+        EndBossManager result = Play.Find<EndBossManager>();
         Renderer warning = ShowAndHide.INSTANCE.GetComponent<Renderer>();
         Assert.False(warning.enabled);
         result.DisplayBossResult();

@@ -177,6 +177,16 @@ public class WeaponTests
         Play.Script("axis Vertical 1", "wait 100", "axis Vertical 0", "wait 10");
         Assert.True(pickup == null);
         Assert.Equal(1, p.WaponManager.GetUpgradeCount());
+        GameObject prefab = Play.Find<SpawnCollectible>().m_WeaponCollectible;
+        WeaponCollectable[] given = { Obj.Instantiate(prefab).GetComponent<WeaponCollectable>(), Obj.Instantiate(prefab).GetComponent<WeaponCollectable>() };
+        Play.Frames(1);
+        given[0].m_Primary = given[1].m_Primary = WeaponListing.WeaponsPrimaryEnum.NONE;
+        (given[0].m_Secondary, given[0].m_DroneValue) = (S.SECONDARY_BASE01, D.NONE);
+        (given[1].m_Secondary, given[1].m_DroneValue) = (S.NONE, D.BASE_DRONE);
+        given[0].transform.position = given[1].transform.position = p.transform.position;
+        Play.Frames(2);
+        Assert.NotNull(p.WaponManager.Secondary[0]);
+        Assert.Equal(3, p.WaponManager.GetUpgradeCount());
 
         p.SetHit();
         Play.Frames(130);

@@ -28,7 +28,7 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            if (IsNull(a) || IsNull(b))
+            if ((object)a == null || (object)b == null)
             {
                 return IsNull(a) && IsNull(b);
             }
