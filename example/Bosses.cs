@@ -7,8 +7,6 @@ using B = Build;
 /// </summary>
 public static class Bosses
 {
-    static GameObject s_Explosion;
-
     public static void BuildWayPoints()
     {
         GameObject cnt = B.Obj("LaserWayPointsCnt");
@@ -17,10 +15,6 @@ public static class Bosses
 
     public static void Build(EnnemyManager manager)
     {
-        s_Explosion = Host.Prefab("BossExplosion");
-        s_Explosion.AddComponent<SpriteRenderer>().sprite = B.Sprite("BossExplosion");
-        s_Explosion.AddComponent<Animator>().AddClip("explode", 0.4f, new AnimationEvent { time = 0.4f, functionName = "DestroyIt" });
-        s_Explosion.AddComponent<Erase>();
         B.Set(manager, "m_DonkeyBoss", DonkeyPrefab());
         B.Set(manager, "m_TetrisBoss", TetrisPrefab());
         B.Set(manager, "m_PacManBoss", PacManPrefab());
@@ -41,7 +35,7 @@ public static class Bosses
             go.AddComponent<BoxCollider2D>().size = new Vector2(radius * 2, radius * 2);
         }
         SpriteRenderer r = sprite.GetComponent<SpriteRenderer>();
-        return B.Add<Ennemy>(go, "m_MaxHP", hp, "m_CurrentHP", hp, "m_CoinsAmount", coins, "m_ExplosionSprite", s_Explosion, "m_Renderer", r,
+        return B.Add<Ennemy>(go, "m_MaxHP", hp, "m_CurrentHP", hp, "m_CoinsAmount", coins, "m_ExplosionSprite", Scenes.s_Explosion, "m_Renderer", r,
             "m_NormalSprite", r.sprite, "m_HitSprite", B.Sprite(sprite.name + "Hit"), "m_HitBoxes", boxes);
     }
 
@@ -112,7 +106,7 @@ public static class Bosses
             lasers[i] = laser;
         }
         B.Add<DonkeyKong>(ape, "m_TimeBetweenShots", 2.5f, "m_bareel", barrel, "m_MaxHP", 9, "m_CurHp", 9, "m_HeadStun", stun, "m_StunTime", 1f,
-            "m_BareelStartPos", B.Obj("BarrelStart", t, 0, 4).transform, "m_LaserExplosionSprite", s_Explosion,
+            "m_BareelStartPos", B.Obj("BarrelStart", t, 0, 4).transform, "m_LaserExplosionSprite", Scenes.s_Explosion,
             "m_NotActivatedLaser", notActivated, "m_Lasers", lasers, "m_SpriteDead", dead, "m_Floor", B.SpriteObj("DonkeyFloor", t, 0, 8),
             "m_SpawnedPos", B.Obj("DonkeySpawned", t, -4, 5).transform);
         B.Add<Boss>(root, "m_BossEnnemy", ennemy);

@@ -8,7 +8,7 @@ using B = Build;
 /// </summary>
 public static partial class Scenes
 {
-    static GameObject s_Explosion;
+    internal static GameObject s_Explosion;
     static GameObject s_WeaponCollectible;
 
     static GameObject Prefab(string name, int layer = 0)

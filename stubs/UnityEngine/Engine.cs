@@ -110,6 +110,13 @@ namespace UnityEngine
             return result;
         }
 
+        /// <summary>The engine's own reaction, then the script's OnEnable or OnDisable.</summary>
+        internal static void Switch(Behaviour b, bool on)
+        {
+            b.Enabled(on);
+            Call(b, on ? "OnEnable" : "OnDisable");
+        }
+
         internal static void Awaken(Component c)
         {
             if (c is Behaviour b && !b.m_Awoken)
@@ -118,8 +125,7 @@ namespace UnityEngine
                 Call(b, "Awake");
                 if (b.m_Enabled && !b.m_Destroyed && b.gameObject.activeInHierarchy)
                 {
-                    b.Enabled(true);
-                    Call(b, "OnEnable");
+                    Switch(b, true);
                 }
             }
         }
@@ -143,12 +149,11 @@ namespace UnityEngine
                 }
                 else if (b.m_Enabled && b.m_Awoken)
                 {
-                    b.Enabled(on);
-                    Call(b, on ? "OnEnable" : "OnDisable");
+                    Switch(b, on);
                 }
                 if (!on)
                 {
-                    s_Coroutines.ForEach(co => { if (co.m_Owner == b) co.m_Done = true; });
+                    StopCoroutines(b);
                 }
             }
             foreach (Transform child in go.transform)
@@ -198,14 +203,13 @@ namespace UnityEngine
             List<Behaviour> live = parts.FindAll(c => c is Behaviour b && b.m_Awoken && !b.m_Destroyed).ConvertAll(c => (Behaviour)c);
             foreach (Behaviour b in live.FindAll(b => b.m_Enabled && b.gameObject.activeInHierarchy))
             {
-                b.Enabled(false);
-                Call(b, "OnDisable");
+                Switch(b, false);
             }
             live.ForEach(b => Call(b, "OnDestroy"));
             foreach (Component c in parts)
             {
                 c.m_Destroyed = true;
-                s_Coroutines.ForEach(co => { if (co.m_Owner == c) co.m_Done = true; });
+                StopCoroutines(c);
             }
             foreach (GameObject g in tree)
             {
@@ -222,6 +226,11 @@ namespace UnityEngine
             {
                 t.parent.m_Children.Remove(t);
             }
+        }
+
+        internal static void StopCoroutines(Component owner)
+        {
+            s_Coroutines.ForEach(co => { if (co.m_Owner == owner) co.m_Done = true; });
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

@@ -203,8 +203,7 @@ namespace UnityEngine
                 m_Enabled = value;
                 if (m_Awoken && gameObject.activeInHierarchy)
                 {
-                    Enabled(value);
-                    Engine.Call(this, value ? "OnEnable" : "OnDisable");
+                    Engine.Switch(this, value);
                 }
             }
         }
@@ -228,7 +227,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines()
         {
-            Engine.s_Coroutines.ForEach(c => { if (c.m_Owner == this) c.m_Done = true; });
+            Engine.StopCoroutines(this);
         }
     }
 
