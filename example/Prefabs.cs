@@ -76,7 +76,7 @@ public static partial class Scenes
     {
         GameObject coin = Host.Prefab("Coin");
         coin.AddComponent<AudioSource>();
-        B.Add<Coin>(coin, "m_Sprite", B.SpriteObj("CoinSprite", coin.transform).transform, "m_Speed", 2f, "m_ToPlayerSpeed", 10f, "m_MaxRotPerSec", 720f);
+        B.Add<Coin>(coin, "m_Sprite", B.SpriteObj("CoinSprite", coin.transform).transform, "m_Speed", 2f, "m_MaxRotPerSec", 720f);
         return coin;
     }
 

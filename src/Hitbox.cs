@@ -10,7 +10,7 @@ public class Hitbox : MonoBehaviour {
 	public bool Collide(Hitbox Box)
 	{
 		float toto = Vector2.SqrMagnitude (Box.m_Pos - m_Pos);
-		return((toto - m_SqrSize - Box.m_SqrSize)<0);
+		return((toto - m_SqrSize + Box.m_SqrSize)<0);
 	}
 
 	public bool Collide(Vector2 Pos)

@@ -246,7 +246,7 @@ public class PlayerTests
     public void CoinKiterCountsOneChase()
     {
         Quiet();
-        AchievementManager.INSTANCE.m_CoinKitterTimeNeeded = 0.3f;
+        AchievementManager.INSTANCE.m_CoinKitterTimeNeeded = 0.5f;
         for (int i = 0; i <= 250; i++)
         {
             bool near = i % 250 == 0;

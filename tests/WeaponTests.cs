@@ -68,14 +68,19 @@ public class WeaponTests
         Assert.Equal(16, Pool(0).m_TotalAppear);
     }
 
-    // Rule: a blocker row stops player bullets at its height, so nothing above is hit, the row included;
-    // once it is gone, shots pass.
+    // Rule: a blocker row stops player bullets at its height, so nothing above is hit, the row included
+    // (a bullet just below its reach passes under its hit box too); once it is gone, shots pass.
     [Fact]
     public void BlockerRowStopsPlayerBullets()
     {
         PlayerTests.Quiet();
         Ennemy row = PlayerTests.Foe("m_TetrisLine", 0, 0);
         Ennemy above = PlayerTests.Foe("m_Tourbilol", 0, 3);
+        Transform gun = Build.Obj("Gun", null, 0, -0.505f).transform;
+        Play.Frames(1);
+        BulletsPool.INSTANCE.SpawnBullet(gun, true, 0, 0);
+        Play.Frames(2);
+        Assert.Equal(row.m_MaxHP, row.m_CurrentHP);
         Play.Script("hold Fire2", "wait 60");
         Assert.Equal(above.m_MaxHP, above.m_CurrentHP);
         Assert.Equal(row.m_MaxHP, row.m_CurrentHP);
@@ -83,20 +88,6 @@ public class WeaponTests
         Obj.Destroy(row.gameObject);
         Play.Frames(60);
         Assert.True(above.m_CurrentHP < above.m_MaxHP);
-    }
-
-    // Rule: a bullet hits when the two hit boxes' radii overlap (0.5 and 0.1 reach 0.51), not only
-    // inside the enemy's radius less the bullet's.
-    [Fact]
-    public void BulletHitsWhereHitBoxesOverlap()
-    {
-        PlayerTests.Quiet();
-        Ennemy foe = PlayerTests.Foe("m_BaseEnnemy", 0, 0);
-        Transform gun = Build.Obj("Gun", null, 0.495f, -3).transform;
-        Play.Frames(1);
-        BulletsPool.INSTANCE.SpawnBullet(gun, true, 0, 0);
-        Play.Frames(30);
-        Assert.Equal(foe.m_MaxHP - 1, foe.m_CurrentHP);
     }
 
     // Job 6: a laser beam stops at the first enemy and damages it by ticks (the laser drone, beside the

@@ -124,7 +124,6 @@ namespace UnityEngine
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.layer = source.layer;
-            copy.tag = source.tag;
             copy.m_ActiveSelf = source.m_ActiveSelf;
             if (parent != null)
             {
