@@ -21,7 +21,7 @@ public class TitleAndGameStateTests
     public void TitleAsksANameThenStartsTheGame()
     {
         Play.Load("Title");
-        Play.Frames(2);
+        Play.Frames(3);
         PlayerNameWindow window = Play.Find<PlayerNameWindow>();
         Assert.True(window.m_NameCanvas.enabled);
         Assert.True(Play.Find<PlayAudio>().GetComponent<AudioSource>().isPlaying);
@@ -58,7 +58,7 @@ public class TitleAndGameStateTests
     public void NameFieldTakesThreeLettersOrDigits()
     {
         Play.Load("Title");
-        Play.Script("type Q", "wait 1", "type a-1!bcd", "wait 1");
+        Play.Script("wait 2", "type Q", "wait 1", "type a-1!bcd", "wait 1");
         PlayerNameWindow window = Play.Find<PlayerNameWindow>();
         Assert.Equal("a1b", window.m_NameInputField.text);
         Play.Script("tap Backspace");
@@ -133,7 +133,8 @@ public class TitleAndGameStateTests
         Assert.Equal(1, Application.loadedLevel);
     }
 
-    // Job 15: game over posts the score under the stored name; the ten best come back as rows; the best is kept.
+    // Job 15: game over posts the score under the stored name; the answers bring the ten best as rows and
+    // show the new best on the game-over screen; the best is kept.
     [Fact]
     public void GameOverPostsScoreAndShowsTheTenBest()
     {
@@ -147,12 +148,14 @@ public class TitleAndGameStateTests
             player.AddPointsInstant(100);
             GameOver();
         }
+        Play.Frames(2);
         LeaderBoardManager board = Play.Find<LeaderBoardManager>();
         for (int i = 0; i < 10; i++)
         {
             Assert.Equal(("ZED", (1100 - i * 100).ToString()), (board.Names[i].text, board.Scores[i].text));
         }
         Assert.Equal(1100, PlayerPrefs.GetInt("BestScore"));
+        Assert.Equal("1100", board.PlayerBest.text);
         Play.Script("wait 130", "tap Submit", "wait 1");
         Assert.Equal("1100", Play.Find<LeaderBoardManager>().PlayerBest.text);
     }
@@ -191,6 +194,7 @@ public class TitleAndGameStateTests
         Assert.Equal("700", board.PlayerBest.text);
         Play.Find<Player>().AddPointsInstant(650);
         GameOver();
+        Play.Frames(2);
         Assert.Equal(700, PlayerPrefs.GetInt("BestScore"));
         Assert.Equal("700", board.PlayerBest.text);
 
@@ -201,6 +205,7 @@ public class TitleAndGameStateTests
         Play.Frames(1);
         Play.Find<Player>().AddPointsInstant(500);
         GameOver();
+        Play.Frames(2);
         board = Play.Find<LeaderBoardManager>();
         Assert.Equal("500", board.PlayerBest.text);
         Assert.Equal(("AAA", "650"), (board.Names[0].text, board.Scores[0].text));

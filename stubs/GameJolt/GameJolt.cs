@@ -1,5 +1,6 @@
 // Stands in for the online score service's client (namespaces GameJolt.*): in-process score
-// tables kept for the process, a sign-in that checks no account, no dialogs; callbacks come at once.
+// tables kept for the process, a sign-in that checks no account, no dialogs; every callback comes
+// on a later frame, in the order asked, through the engine stand-in's frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +38,7 @@ namespace GameJolt.API.Objects
 		public void SignIn(Action<bool> callback)
 		{
 			MonoSingleton<Manager>.Instance.CurrentUser = this;
-			callback(true);
+			Scores.Later(() => callback(true));
 		}
 	}
 
@@ -77,15 +78,22 @@ namespace GameJolt.API
 		{
 			score.Time = UnityEngine.Time.time;
 			m_Scores.Add((table, score));
-			callback(true);
+			Later(() => callback(true));
 		}
 
 		// Best first, at most limit; with own, only the signed-in user's scores.
 		public static void Get(Action<Score[]> callback, int table, int limit, bool own = false)
 		{
 			User user = MonoSingleton<Manager>.Instance.CurrentUser;
-			callback(m_Scores.Where(e => e.table == table && (!own || (user != null && e.score.GuestName == null && e.score.PlayerName == user.Name)))
-				.Select(e => e.score).OrderByDescending(s => s.Value).Take(limit).ToArray());
+			Score[] found = m_Scores.Where(e => e.table == table && (!own || (user != null && e.score.GuestName == null && e.score.PlayerName == user.Name)))
+				.Select(e => e.score).OrderByDescending(s => s.Value).Take(limit).ToArray();
+			Later(() => callback(found));
+		}
+
+		// The answer comes on the next frame, after Update, as a request's would.
+		internal static void Later(Action answer)
+		{
+			UnityEngine.Engine.s_Answers.Add(answer);
 		}
 	}
 }
@@ -96,7 +104,8 @@ namespace GameJolt.UI
 	{
 		public void ShowSignIn(Action<bool> callback)
 		{
-			callback(MonoSingleton<API.Manager>.Instance.CurrentUser != null);
+			bool signedIn = MonoSingleton<API.Manager>.Instance.CurrentUser != null;
+			API.Scores.Later(() => callback(signedIn));
 		}
 
 		public void ShowLeaderboards()

@@ -34,6 +34,8 @@ namespace UnityEngine
         internal static List<Component> s_Components = new List<Component>();
         internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
         static List<Object> s_Destroys = new List<Object>();
+        /// <summary>A service's answers, each run after Update on the frame after it was asked.</summary>
+        internal static List<Action> s_Answers = new List<Action>();
         internal static bool s_Building;
         internal static bool s_InFrame;
         internal static bool s_EndOfFramePhase;
@@ -333,6 +335,8 @@ namespace UnityEngine
             Time.frameCount++;
             Time.time += Time.s_FrameDelta;
             Input.BeginFrame();
+            List<Action> answers = s_Answers;
+            s_Answers = new List<Action>();
             RunStarts();
             float frameTime = Time.time;
             while (Time.s_FixedTime + Time.fixedDeltaTime <= frameTime + 1e-5f)
@@ -348,6 +352,7 @@ namespace UnityEngine
             RunStarts();
             ForEachRunning("Update");
             RunCoroutines(false);
+            answers.ForEach(answer => answer());
             foreach (Component c in s_Components.ToArray())
             {
                 if (c is Animator a && a.isActiveAndEnabled && !a.m_Destroyed)
@@ -431,6 +436,7 @@ namespace UnityEngine
             s_Components.Clear();
             s_Coroutines.Clear();
             s_Destroys.Clear();
+            s_Answers.Clear();
             Physics2D.s_Contacts.Clear();
         }
     }
