@@ -31,9 +31,9 @@ public static partial class Scenes
 
     static GameObject Explosion()
     {
-        GameObject go = Animated("Explosion", 0.5f, "DestroyIt");
+        GameObject go = Prefab("Explosion");
         go.AddComponent<Erase>();
-        go.AddComponent<Animation>();
+        go.AddComponent<Animation>().AddClip("0", 0.5f, new AnimationEvent { time = 0.5f, functionName = "DestroyIt" });
         go.AddComponent<AnimTimeScale>();
         return go;
     }

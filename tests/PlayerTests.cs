@@ -256,12 +256,14 @@ public class PlayerTests
         Assert.False(AchievementManager.INSTANCE.m_CoinKitterAchievementUnlocked);
     }
 
-    // Job 23: slow motion slows Move, Rotate, TilingBG, AnimTimeScale, CameraShake, AutoCam and
-    // LerpToPos alike; SetTimeScaleBLOCK holds against the teleport's resets; CorrectError turns back.
+    // Job 23: slow motion slows Move, Rotate, TilingBG, AnimTimeScale (an explosion lasts 1/0.3 as long),
+    // CameraShake, AutoCam and LerpToPos alike; SetTimeScaleBLOCK holds against the teleport's resets;
+    // CorrectError turns back.
     [Fact]
     public void GameClockSlowsEverything()
     {
         Player p = Quiet();
+        int explosion = Lasts(p.DeathManager.m_DeathSprite);
         Transform spinner = Foe("m_Tourbilol", 3, 3).transform;
         Transform pickup = Obj.Instantiate(Play.Find<SpawnCollectible>().m_WeaponCollectible).transform;
         pickup.position = new Vector3(-3, 3, 0);
@@ -294,6 +296,19 @@ public class PlayerTests
         float angle = spinner.eulerAngles.z;
         spinner.GetComponent<Rotate>().CorrectError(0.5f);
         Assert.Equal(-45, (spinner.eulerAngles.z - angle + 540) % 360 - 180, 2);
+        Assert.InRange(Lasts(p.DeathManager.m_DeathSprite) / (float)explosion, 3.2f, 3.45f);
+    }
+
+    /// <summary>The frames that a copy of prefab lives.</summary>
+    static int Lasts(GameObject prefab)
+    {
+        GameObject go = Obj.Instantiate(prefab);
+        int frames = 0;
+        for (; go != null; frames++)
+        {
+            Play.Frames(1);
+        }
+        return frames;
     }
 
     /// <summary>One frame's step of each clocked thing: angle, fall, scroll, then the lerps' share of their gap.</summary>

@@ -355,7 +355,7 @@ namespace UnityEngine
             answers.ForEach(answer => answer());
             foreach (Component c in s_Components.ToArray())
             {
-                if (c is Animator a && a.isActiveAndEnabled && !a.m_Destroyed)
+                if (c is ClipPlayer a && a.isActiveAndEnabled && !a.m_Destroyed)
                 {
                     a.Advance(Time.deltaTime);
                 }

@@ -34,8 +34,11 @@ namespace UnityEngine
         public string functionName;
     }
 
-    /// <summary>Clips given by the host: a name, a length and events that call methods by name.</summary>
-    public class Animator : Behaviour
+    /// <summary>
+    /// Clips given by the host: a name, a length and events that call methods by name on the
+    /// object's scripts. The Animator and the legacy Animation play them alike.
+    /// </summary>
+    public abstract class ClipPlayer : Behaviour
     {
         [Serializable]
         internal class Clip
@@ -46,14 +49,52 @@ namespace UnityEngine
         }
 
         [SerializeField] internal List<Clip> m_Clips = new List<Clip>();
-        public float speed = 1;
-        Clip m_Current;
-        float m_Time;
 
         public void AddClip(string name, float length, params AnimationEvent[] events)
         {
             m_Clips.Add(new Clip { name = name, length = length, events = events });
         }
+
+        internal abstract void Advance(float dt);
+
+        internal virtual bool Plays(Clip clip) { return true; }
+
+        /// <summary>Moves time on by dt, wrapped at the clip's end, then calls the events passed.</summary>
+        internal void Run(Clip clip, ref float time, float dt)
+        {
+            float from = time;
+            time += dt;
+            List<string> due = new List<string>();
+            foreach (AnimationEvent e in clip.events)
+            {
+                if (e.time > from && e.time <= time)
+                {
+                    due.Add(e.functionName);
+                }
+            }
+            if (clip.length > 0 && time >= clip.length)
+            {
+                time -= clip.length;
+            }
+            foreach (string method in due)
+            {
+                foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+                {
+                    Engine.Call(b, method);
+                }
+                if (!Plays(clip) || m_Destroyed)
+                {
+                    break;
+                }
+            }
+        }
+    }
+
+    public class Animator : ClipPlayer
+    {
+        public float speed = 1;
+        Clip m_Current;
+        float m_Time;
 
         public void Play(string name)
         {
@@ -63,7 +104,9 @@ namespace UnityEngine
 
         internal override void Enabled(bool on) { m_Current = null; }
 
-        internal void Advance(float dt)
+        internal override bool Plays(Clip clip) { return m_Current == clip; }
+
+        internal override void Advance(float dt)
         {
             if (m_Current == null)
             {
@@ -74,42 +117,18 @@ namespace UnityEngine
                 m_Current = m_Clips[0];
                 m_Time = 0;
             }
-            Clip clip = m_Current;
-            float from = m_Time;
-            m_Time += dt * speed;
-            List<string> due = new List<string>();
-            foreach (AnimationEvent e in clip.events)
-            {
-                if (e.time > from && e.time <= m_Time)
-                {
-                    due.Add(e.functionName);
-                }
-            }
-            if (clip.length > 0 && m_Time >= clip.length)
-            {
-                m_Time -= clip.length;
-            }
-            foreach (string method in due)
-            {
-                foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
-                {
-                    Engine.Call(b, method);
-                }
-                if (m_Current != clip || m_Destroyed)
-                {
-                    break;
-                }
-            }
+            Run(m_Current, ref m_Time, dt * speed);
         }
     }
 
     public class AnimationState
     {
         public float speed = 1;
+        internal float m_Time;
     }
 
-    /// <summary>The legacy animation component: clip states by name, with their speed.</summary>
-    public class Animation : Behaviour
+    /// <summary>The legacy animation component: plays its first clip, each clip state at its own speed.</summary>
+    public class Animation : ClipPlayer
     {
         Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
@@ -122,6 +141,15 @@ namespace UnityEngine
                     m_States[name] = s = new AnimationState();
                 }
                 return s;
+            }
+        }
+
+        internal override void Advance(float dt)
+        {
+            if (m_Clips.Count > 0)
+            {
+                AnimationState state = this[m_Clips[0].name];
+                Run(m_Clips[0], ref state.m_Time, dt * state.speed);
             }
         }
     }
