@@ -261,7 +261,9 @@ public static partial class Scenes
         marker.Motion.Velocity = 10;
 
         GameObject ship = B.Obj("Player", null, 0, -5);
-        ship.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        BoxCollider2D solid = ship.AddComponent<BoxCollider2D>();
+        solid.size = new Vector2(0.8f, 0.8f);
+        solid.isTrigger = false;
         Player player = ship.AddComponent<Player>();
         GameObject hitBox = B.Obj("HitBox", ship.transform, 0, 0, 8);
         hitBox.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);

@@ -140,6 +140,7 @@ public static partial class Scenes
             GameObject b = B.Obj("Border" + sides[i], data, border[i * 4], border[i * 4 + 1]);
             b.transform.localScale = new Vector3(border[i * 4 + 2], border[i * 4 + 3], 1);
             b.AddComponent<DrawGuizmoCube>();
+            b.AddComponent<BoxCollider2D>().isTrigger = false;
             borders[i] = b.transform;
         }
         B.Add<GameData>(data.gameObject, "m_MapBorder", borders, "m_PlayerSpawns", new object[] { B.Obj("PlayerSpawn", data, 0, -5).transform },

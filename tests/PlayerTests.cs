@@ -30,7 +30,8 @@ public class PlayerTests
         return p.m_Reactors.Select(r => r.GetComponent<SpriteRenderer>().enabled).ToArray();
     }
 
-    // Job 3: the axes move the ship with damping, the sprite leans with them, one reactor flame shows.
+    // Job 3: the axes move the ship with damping, the sprite leans with them, one reactor flame shows;
+    // the right and top borders stop it and take its speed into them.
     [Fact]
     public void AxesMoveTheShip()
     {
@@ -51,6 +52,10 @@ public class PlayerTests
         Assert.Same(dir[1], p.m_SpriteShip.sprite);
         Assert.Equal(new[] { false, true, false }, Flames(p));
         Assert.True(body.velocity.magnitude < 0.01f);
+        Play.Script("axis Horizontal 1", "wait 120", "axis Horizontal 0", "axis Vertical 1", "wait 180");
+        Assert.Equal(5.5f, p.transform.position.x, 2);
+        Assert.Equal(7.5f, p.transform.position.y, 2);
+        Assert.Equal(0, body.velocity.y);
     }
 
     // Job 4: holding Fire1 slows time and shows a marker the axes move; release jumps there, hidden one frame.
@@ -92,7 +97,7 @@ public class PlayerTests
     }
 
     // Rules: energy drains while Fire1 is held and reloads after; a marker below the bottom border is
-    // lifted inside; with no energy left there is no slow motion and no jump.
+    // lifted just above it, where the ship stays; with no energy left there is no slow motion and no jump.
     [Fact]
     public void TeleportEnergyAndBottomBorder()
     {
@@ -103,6 +108,7 @@ public class PlayerTests
         Play.Script("release Fire1", "axis Vertical 0", "wait 1");
         Assert.Equal(-7.5f, p.transform.position.y, 3);
         Play.Frames(60);
+        Assert.Equal(-7.5f, p.transform.position.y, 3);
         Assert.InRange(p.Teleport.CurrentNRG, 0.85f, 0.95f);
         Play.Script("hold Fire1", "wait 70", "axis Horizontal 1", "wait 20", "axis Horizontal 0");
         Assert.Equal(0, p.Teleport.CurrentNRG);

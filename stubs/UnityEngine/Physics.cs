@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's 2D physics: bodies moved in fixed steps, box triggers
-// (OnTriggerEnter2D, then OnTriggerStay2D) and a raycast against the boxes.
+// Stand-in for the Unity engine's 2D physics: bodies moved in fixed steps, solid boxes without a
+// body that stop the solid boxes of moving bodies, box triggers (OnTriggerEnter2D, then
+// OnTriggerStay2D, for every overlapping pair) and a raycast against the boxes.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,6 +41,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
+        // Colliders are triggers here unless the host makes them solid.
+        public bool isTrigger = true;
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
@@ -94,23 +97,54 @@ namespace UnityEngine
             return Mathf.Abs(Vector2.Dot(ax, axis)) + Mathf.Abs(Vector2.Dot(ay, axis));
         }
 
-        static bool Overlap(Collider2D a, Collider2D b)
+        /// <summary>Whether the boxes overlap, and the shortest move that takes a out of b.</summary>
+        static bool Overlap(Collider2D a, Collider2D b, out Vector2 push)
         {
             a.Box(out Vector2 ca, out Vector2 ax, out Vector2 ay);
             b.Box(out Vector2 cb, out Vector2 bx, out Vector2 by);
             Vector2 d = cb - ca;
+            push = Vector2.zero;
+            float least = float.MaxValue;
             foreach (Vector2 axis in new[] { ax.normalized, ay.normalized, bx.normalized, by.normalized })
             {
                 if (axis == Vector2.zero)
                 {
                     continue;
                 }
-                if (Mathf.Abs(Vector2.Dot(d, axis)) >= Project(ax, ay, axis) + Project(bx, by, axis))
+                float depth = Project(ax, ay, axis) + Project(bx, by, axis) - Mathf.Abs(Vector2.Dot(d, axis));
+                if (depth <= 0)
                 {
                     return false;
                 }
+                if (depth < least)
+                {
+                    least = depth;
+                    push = axis * (Vector2.Dot(d, axis) > 0 ? -depth : depth);
+                }
             }
             return true;
+        }
+
+        /// <summary>Solid colliders of moving bodies are pushed out of the solid ones without a body.</summary>
+        static void Solve(List<Collider2D> all)
+        {
+            foreach (Collider2D col in all)
+            {
+                Rigidbody2D body = col.attachedRigidbody;
+                if (col.isTrigger || body == null || body.isKinematic)
+                {
+                    continue;
+                }
+                foreach (Collider2D wall in all)
+                {
+                    if (!wall.isTrigger && wall.attachedRigidbody == null && Overlap(col, wall, out Vector2 push))
+                    {
+                        body.position = body.position + push;
+                        Vector2 n = push.normalized;
+                        body.velocity -= n * Mathf.Min(0, Vector2.Dot(body.velocity, n));
+                    }
+                }
+            }
         }
 
         internal static void Step()
@@ -123,6 +157,7 @@ namespace UnityEngine
                 }
             }
             List<Collider2D> all = Colliders();
+            Solve(all);
             List<(float min, float max)> spans = new List<(float, float)>();
             foreach (Collider2D col in all)
             {
@@ -151,7 +186,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (Overlap(a, b))
+                    if (Overlap(a, b, out _))
                     {
                         now.Add((a, b));
                         pairs.Add((a, b));
