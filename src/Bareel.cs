@@ -33,10 +33,9 @@ public class Bareel : MonoBehaviour
 
             float atan = (Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg);
 
-            // Example factor: Time.time 10 × 0.75 × delta 0.016 = 0.12; it rises with play time
-            // and is capped at 1.
+            // Example factor: 0.75 × delta 0.016 = 0.012 of the remaining turn each frame.
             if(!Instant)
-                m_Dir.rotation = Quaternion.Lerp(m_Dir.rotation, Quaternion.Euler(new Vector3(0, 0, atan)), Time.time * (m_MaxRotPerSec / 360.0f) * CustomDelta.INSTANCE.GetDeltaTime());
+                m_Dir.rotation = Quaternion.Lerp(m_Dir.rotation, Quaternion.Euler(new Vector3(0, 0, atan)), (m_MaxRotPerSec / 360.0f) * CustomDelta.INSTANCE.GetDeltaTime());
             else
                 m_Dir.rotation = Quaternion.Euler(new Vector3(0, 0, atan));
         }

@@ -92,9 +92,8 @@ public class CSnake : MonoBehaviour
         }
         else
         {
-            // When a middle part dies, the part behind it is reinitialised as the head of a new
-            // train.
-            if ((Index > 0) && (Index < m_SnakeParts.Length - 1))
+            // When a part dies, the part behind it is reinitialised as the head of a new train.
+            if (Index < m_SnakeParts.Length - 1)
             {
                 if (m_SnakeParts[Index + 1] != null)
                 {

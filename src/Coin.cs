@@ -51,7 +51,7 @@ public class Coin : MonoBehaviour {
 			Vector3 vectorToTarget = m_Target.position - transform.position;
 			float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
 			if (!Instant)
-				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(new Vector3(0, 0, angle)), Time.time *(m_MaxRotPerSec/360.0f) * CustomDelta.INSTANCE.GetDeltaTime());
+				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(new Vector3(0, 0, angle)), (m_MaxRotPerSec/360.0f) * CustomDelta.INSTANCE.GetDeltaTime());
 			else
 				transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
 

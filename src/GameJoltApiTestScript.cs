@@ -161,7 +161,7 @@ public class GameJoltApiTestScript : MonoBehaviour,GameStateManager.OnGameStateC
         // Own scores are fetched only when signed in. Otherwise the leaderboard gets null.
         if (MonoSingleton<GameJolt.API.Manager>.Instance.CurrentUser != null)
         {
-            Scores.Get(onPlayerScoreGet, TableId, m_ScoreGetCount, true);
+            Scores.Get(onPlayerScoreGet, TableId, m_PlayerScoreGetCount, true);
         }
 
         else if (m_LeaderBoard != null)

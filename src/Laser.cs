@@ -135,13 +135,13 @@ public class Laser : GearWeap {
 				}
 			}
 
-			// Selection sort by distance: ennemyPos[j] is the index of the j-th nearest. -1 marks
-			// a taken slot, and >= picks the last of equal distances.
+			// Selection sort of the i live contacts by distance: ennemyPos[j] is the index of the
+			// j-th nearest. -1 marks a taken slot, and >= picks the last of equal distances.
 			int imin=0;
-			for(int j = 0; j<distList.Length; j++)
+			for(int j = 0; j<i; j++)
 			{
 				maxDist = -1;
-				for(int k=0; k<distList.Length; k++)
+				for(int k=0; k<i; k++)
 				{
 					if(distList[k]!=-1)
 					{
@@ -157,7 +157,7 @@ public class Laser : GearWeap {
 			}
 
 			int newDamage=0;
-			for(int k=0; k<ennemyPos.Length; k++)
+			for(int k=0; k<i; k++)
 			{
 				if(ennemyList[ennemyPos[k]]!=null)
 				{

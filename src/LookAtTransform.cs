@@ -24,10 +24,9 @@ public class LookAtTransform : MonoBehaviour
 			// Angle from the X axis to the target, in degrees.
 			float zMove = Mathf.Atan2(tmp.y, tmp.x) * Mathf.Rad2Deg;
 
-			// The lerp factor grows with Time.time, so the turn gets faster the longer the scene
-			// has run; the instant path is offset by -90 so that up faces the target.
+			// The instant path is offset by -90 so that up faces the target.
 			if( !Instant ) 
-				transform.rotation = Quaternion.Lerp (transform.rotation,Quaternion.Euler( new Vector3( 0, 0, zMove ) ) , Time.time * (m_MaxRotPerSec/360.0f) * CustomDelta.INSTANCE.GetDeltaTime() );
+				transform.rotation = Quaternion.Lerp (transform.rotation,Quaternion.Euler( new Vector3( 0, 0, zMove ) ) , (m_MaxRotPerSec/360.0f) * CustomDelta.INSTANCE.GetDeltaTime() );
 			else
 				transform.rotation = Quaternion.Euler( new Vector3( 0, 0, zMove - 90) );
 		}

@@ -228,8 +228,8 @@ public class PacMan : MonoBehaviour
         this.enabled = true;
         m_CurrentPhase = PHASE_MOVE;
         m_CurrentVelocity = 0;
-        choseRandomHT();
         m_CurrentRunCount = 0;
+        choseRandomHT();
         m_WasInside = false;
         Fruit.SetActive(false);
         Laser.SetActive(false);

@@ -121,9 +121,10 @@ public GameObject m_InsertCoin;
 
 	public void showIfNeeded( string str )
 	{
-		// Only opens when no name is stored; TitleScreen deletes that key on Start.
+		// Opens once, when no name is stored; TitleScreen deletes that key on Start.
 		if (  !m_Started && PlayerPrefs.GetString( "playerName",null ) == null )
 		{
+			m_Started = true;
 			Debug.Log("showIfNeeded");
 			showNameCanvas();
 		}

@@ -14,8 +14,8 @@ public class TitleScreen : MonoBehaviour {
 
 	void Update () 
 	{
-		string name = PlayerPrefs.GetString( "playerName" , null );
-		// The comparison with null decides whether play can start or the name window is asked for.
+		string name = PlayerPrefs.GetString( "playerName" , string.Empty );
+		// A stored name lets play start; a missing or blank one asks for the name window.
 		if ( name != null  )
 		{
 			if ( name != null && name.Trim().Length > 0 )

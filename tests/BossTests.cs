@@ -38,6 +38,9 @@ public class BossTests
         barrel.GetComponent<Ennemy>().SetHit(3);
         Play.Frames(1);
         Assert.True(Play.Get<Rotate>(barrel, "m_SpriteRotate").enabled);
+        Transform dir = Play.Get<Transform>(barrel, "m_Dir");
+        Play.Frames(1);
+        System.Console.WriteLine("DIR " + dir.eulerAngles.z + " t " + Time.time); Assert.InRange(dir.eulerAngles.z, 0.1f, 1);
         Assert.True(Quiet.Until(() => barrel == null, 200));
         Assert.Equal(8, hp.m_CurrentHP);
         Assert.Equal(DonkeyState.Damaged, Play.Get<DonkeyState>(dk, "m_State"));
@@ -169,6 +172,7 @@ public class BossTests
         Assert.True(Quiet.Until(() => pac.m_CurrentVelocity > 0, 300));
         float x = pac.transform.position.x;
         Assert.True(Quiet.Until(() => !hp.m_Vulnerable, 200));
+        System.Console.WriteLine("SEL " + pac.m_SelectedTransform.name + " " + pac.m_CurrentRunCount); Assert.Contains(pac.HorizontalTransform, t => t == pac.m_SelectedTransform);
         Assert.True(pac.transform.position.x > x + 1);
         Assert.True(Quiet.Until(() => pac.Laser.activeSelf, 1200));
         hp.SetHit(100);
@@ -205,7 +209,7 @@ public class BossTests
         Assert.Equal(1, m.m_BossFinishedCount);
     }
 
-    // Snake rules: a killed middle part makes the next one a head aiming at the ship; heads turn faster on shorter trains; a last part makes no head.
+    // Snake rules: a killed middle part or first head makes the next one a head aiming at the ship; heads turn faster on shorter trains; a last part makes no head.
     [Fact]
     public void SnakeSplitsAndShortTrainsTurnFaster()
     {
@@ -227,6 +231,10 @@ public class BossTests
         Assert.Equal(632.5f, Turn(parts[11]));
         Assert.Equal(565, Turn(parts[21]));
         Assert.Equal(37, snake.GetComponent<Ennemy>().m_CurrentHP);
+        parts[0].m_EnnemyComp.SetHit(5);
+        Play.Frames(1);
+        Assert.True(parts[1].m_IsHead);
+        Assert.Equal(Play.Find<Player>().transform, Play.Get<Transform>(parts[1].m_Missile, "m_Target"));
     }
 
     // Job 20: the boss life bar grows in, follows the boss's HP, and shrinks out when the boss ends.

@@ -51,6 +51,12 @@ public class TitleAndGameStateTests
         Assert.Equal(4, logos.Count); // null, then the three sprites
         Play.Script("tap Submit", "wait 1");
         Assert.Equal(1, Application.loadedLevel);
+
+        // Already signed in, there is no sign-in answer: the title itself asks for the name.
+        Play.Load("Title");
+        Play.Find<GameJoltApiTestScript>().signIn("Ann", "token");
+        Play.Frames(3);
+        Assert.True(Play.Find<PlayerNameWindow>().m_NameCanvas.enabled);
     }
 
     // Name rules: first frame's keys skipped, letters/digits only, three at most, Backspace stops at empty, no start without a name.
@@ -58,7 +64,7 @@ public class TitleAndGameStateTests
     public void NameFieldTakesThreeLettersOrDigits()
     {
         Play.Load("Title");
-        Play.Script("wait 2", "type Q", "wait 1", "type a-1!bcd", "wait 1");
+        Play.Script("type Q", "wait 1", "type a-1!bcd", "wait 1");
         PlayerNameWindow window = Play.Find<PlayerNameWindow>();
         Assert.Equal("a1b", window.m_NameInputField.text);
         Play.Script("tap Backspace");

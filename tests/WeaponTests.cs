@@ -141,7 +141,8 @@ public class WeaponTests
         Player p = PlayerTests.Quiet();
         Ennemy far = PlayerTests.Foe("m_BaseEnnemy", 4, 4);
         Ennemy near = PlayerTests.Foe("m_BaseEnnemy", -1, 0);
-        Ennemy mid = PlayerTests.Foe("m_BaseEnnemy", 2, 1);
+        Ennemy next = PlayerTests.Foe("m_BaseEnnemy", 1.5f, 0.5f);
+        PlayerTests.Foe("m_BaseEnnemy", 2, 1);
         Transform launcher = Build.Obj("Launcher", null, 0, -2).transform;
         launcher.rotation = Quaternion.Euler(0, 0, 90);
         BulletsPool.INSTANCE.SpawnBullet(launcher, true, 0, 2, null, true);
@@ -153,7 +154,7 @@ public class WeaponTests
         Assert.InRange(missile.transform.eulerAngles.z, 91, 116);
         near.SetHit(near.m_MaxHP);
         Play.Frames(2);
-        Assert.Same(mid.transform, Play.Get<Transform>(missile, "m_Target"));
+        Assert.Same(next.transform, Play.Get<Transform>(missile, "m_Target"));
     }
 
     // Job 8: K drops a weapon pickup that falls; flying into it upgrades the ship; a life pickup gives a
