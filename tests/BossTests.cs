@@ -40,7 +40,7 @@ public class BossTests
         Assert.True(Play.Get<Rotate>(barrel, "m_SpriteRotate").enabled);
         Transform dir = Play.Get<Transform>(barrel, "m_Dir");
         Play.Frames(1);
-        System.Console.WriteLine("DIR " + dir.eulerAngles.z + " t " + Time.time); Assert.InRange(dir.eulerAngles.z, 0.1f, 1);
+        Assert.InRange(dir.eulerAngles.z, 0.1f, 1);
         Assert.True(Quiet.Until(() => barrel == null, 200));
         Assert.Equal(8, hp.m_CurrentHP);
         Assert.Equal(DonkeyState.Damaged, Play.Get<DonkeyState>(dk, "m_State"));
@@ -172,7 +172,7 @@ public class BossTests
         Assert.True(Quiet.Until(() => pac.m_CurrentVelocity > 0, 300));
         float x = pac.transform.position.x;
         Assert.True(Quiet.Until(() => !hp.m_Vulnerable, 200));
-        System.Console.WriteLine("SEL " + pac.m_SelectedTransform.name + " " + pac.m_CurrentRunCount); Assert.Contains(pac.HorizontalTransform, t => t == pac.m_SelectedTransform);
+        Assert.Contains(pac.HorizontalTransform, t => t == pac.m_SelectedTransform);
         Assert.True(pac.transform.position.x > x + 1);
         Assert.True(Quiet.Until(() => pac.Laser.activeSelf, 1200));
         hp.SetHit(100);
