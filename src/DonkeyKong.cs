@@ -134,10 +134,10 @@ public class DonkeyKong : MonoBehaviour
 
             // Two seconds of game time on CustomDelta, frozen on the dead sprite before lasers
             // explode.
-            float m_WaitDead = 2;
-            while (m_WaitDead > 0)
+            float waitDead = 2;
+            while (waitDead > 0)
             {
-                m_WaitDead -= CustomDelta.INSTANCE.GetDeltaTime();
+                waitDead -= CustomDelta.INSTANCE.GetDeltaTime();
                 yield return new WaitForEndOfFrame();
             }
 

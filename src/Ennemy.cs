@@ -44,7 +44,7 @@ public class Ennemy : MonoBehaviour
     /// <summary>
     /// Dead enemies never collide, even when m_StillBlockWhenDead keeps them otherwise present.
     /// </summary>
-    public bool Collide(Hitbox m_HitBox)
+    public bool Collide(Hitbox Box)
     {
         if (m_Dead)
         {
@@ -52,7 +52,7 @@ public class Ennemy : MonoBehaviour
         }
         foreach (Hitbox hitBox in m_HitBoxes)
         {
-            if (hitBox.Collide(m_HitBox))
+            if (hitBox.Collide(Box))
             {
                 return true;
             }

@@ -226,17 +226,17 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
             // m_SpawnBonus needs at least two entries.
             if (m_EndGamesCount == 0 && GameData.INSTANCE.m_Players[0].DeathManager.m_LifeLeft < 3)
             {
-                GameObject test = (GameObject)Instantiate(m_LifeCollectible);
-                test.transform.position = m_SpawnBonus[1].position;
-                test = (GameObject)Instantiate(m_WeaponCollectible);
-                test.transform.position = m_SpawnBonus[0].position;
+                GameObject spawned = (GameObject)Instantiate(m_LifeCollectible);
+                spawned.transform.position = m_SpawnBonus[1].position;
+                spawned = (GameObject)Instantiate(m_WeaponCollectible);
+                spawned.transform.position = m_SpawnBonus[0].position;
             }
             else
             {
-                GameObject test = (GameObject)Instantiate(m_WeaponCollectible);
-                test.transform.position = m_SpawnBonus[0].position;
-                test = (GameObject)Instantiate(m_WeaponCollectible);
-                test.transform.position = m_SpawnBonus[1].position;
+                GameObject spawned = (GameObject)Instantiate(m_WeaponCollectible);
+                spawned.transform.position = m_SpawnBonus[0].position;
+                spawned = (GameObject)Instantiate(m_WeaponCollectible);
+                spawned.transform.position = m_SpawnBonus[1].position;
             }
         }
 
@@ -506,8 +506,8 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
     /// </summary>
     public  void    SpawnMob(Vector3 pos, GameObject ennemy)
     {
-        GameObject test = (GameObject)Instantiate(ennemy);
-        test.transform.position = transform.position + pos;
+        GameObject spawned = (GameObject)Instantiate(ennemy);
+        spawned.transform.position = transform.position + pos;
     }
 
 
@@ -538,11 +538,11 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
             DelayBeforeStart -= CustomDelta.INSTANCE.GetDeltaTime();
             yield return new WaitForEndOfFrame();
         }
-        GameObject test = (GameObject)Instantiate(ennemy);
+        GameObject spawned = (GameObject)Instantiate(ennemy);
         if (UseLifeBar)
         {
             m_CurentLifeBar = (GameObject)Instantiate(m_LifeBar);
-            m_CurentLifeBar.GetComponent<LifeBarBoss>().SetEnnemy(test.GetComponent<Boss>().m_BossEnnemy);
+            m_CurentLifeBar.GetComponent<LifeBarBoss>().SetEnnemy(spawned.GetComponent<Boss>().m_BossEnnemy);
         }
     }
 
@@ -583,17 +583,17 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
             // The interval is reset after the wait, not by subtracting, so time left over from the
             // last frame is dropped. Over many spawns this drift builds up against _TimeSpawned.
             _curInterval = TimeInterval;
-            GameObject test = (GameObject)Instantiate(ennemy);
+            GameObject spawned = (GameObject)Instantiate(ennemy);
             // Every prefab passed in needs an Ennemy component here. Without one, GetComponent
             // returns null and the coroutine throws at this line.
-            test.GetComponent<Ennemy>().m_TimeSpawned = _TimeSpawned;
+            spawned.GetComponent<Ennemy>().m_TimeSpawned = _TimeSpawned;
             // TrueInit copies its setup from the shared Patrol object given in. The new component
             // is found again with GetComponent, so the prefab should not already carry a
             // PatrolBetweenTwoPoints, or that existing one would be configured instead.
-            test.AddComponent<PatrolBetweenTwoPoints>();
-            test.GetComponent<PatrolBetweenTwoPoints>().TrueInit(Patrol);
-            test.GetComponent<PatrolBetweenTwoPoints>().m_DestroyItemOnReachLastWP = DestroyOnLastWayPoint;
-            test.GetComponent<PatrolBetweenTwoPoints>().SetSpeed(Speed);
+            spawned.AddComponent<PatrolBetweenTwoPoints>();
+            spawned.GetComponent<PatrolBetweenTwoPoints>().TrueInit(Patrol);
+            spawned.GetComponent<PatrolBetweenTwoPoints>().m_DestroyItemOnReachLastWP = DestroyOnLastWayPoint;
+            spawned.GetComponent<PatrolBetweenTwoPoints>().SetSpeed(Speed);
         }
 
     }
@@ -624,19 +624,19 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
                 yield return new WaitForEndOfFrame();
             }
             _curInterval = TimeInterval;
-            GameObject test = (GameObject)Instantiate(ennemy);
-            test.GetComponent<Ennemy>().m_TimeSpawned = _TimeSpawned;
+            GameObject spawned = (GameObject)Instantiate(ennemy);
+            spawned.GetComponent<Ennemy>().m_TimeSpawned = _TimeSpawned;
             // The waypoints must be set before Init(true) runs, so Init sees this path.
-            test.AddComponent<PatrolBetweenTwoPoints>().m_Waypoints = Path;
-            test.GetComponent<PatrolBetweenTwoPoints>().m_DestroyItemOnReachLastWP = DestroyOnLastWayPoint;
-            test.GetComponent<PatrolBetweenTwoPoints>().Init(true);
-            test.GetComponent<PatrolBetweenTwoPoints>().SetSpeed(Speed);
+            spawned.AddComponent<PatrolBetweenTwoPoints>().m_Waypoints = Path;
+            spawned.GetComponent<PatrolBetweenTwoPoints>().m_DestroyItemOnReachLastWP = DestroyOnLastWayPoint;
+            spawned.GetComponent<PatrolBetweenTwoPoints>().Init(true);
+            spawned.GetComponent<PatrolBetweenTwoPoints>().SetSpeed(Speed);
             // Placing the object on Path[0] comes after Init and SetSpeed, so the path must have
             // at least one element. The RtL arrays filled in Start have exactly two.
-            test.transform.position = Path[0].position;
+            spawned.transform.position = Path[0].position;
             // Only prefabs with an EnnemyMine get MineTime; for other spawns the MineTime argument
             // has no effect.
-            EnnemyMine          mine = test.GetComponent<EnnemyMine>();
+            EnnemyMine          mine = spawned.GetComponent<EnnemyMine>();
             if (mine != null)
                 mine.m_TimeBeforeExplosion = MineTime;
         }

@@ -9,14 +9,14 @@ public class Hitbox : MonoBehaviour {
 
 	public bool Collide(Hitbox Box)
 	{
-		float toto = Vector2.SqrMagnitude (Box.m_Pos - m_Pos);
-		return((toto - m_SqrSize + Box.m_SqrSize)<0);
+		float sqrDistance = Vector2.SqrMagnitude (Box.m_Pos - m_Pos);
+		return((sqrDistance - m_SqrSize + Box.m_SqrSize)<0);
 	}
 
 	public bool Collide(Vector2 Pos)
 	{
-		float toto = Vector2.SqrMagnitude (Pos - m_Pos);
-		return((toto - m_SqrSize )<0);
+		float sqrDistance = Vector2.SqrMagnitude (Pos - m_Pos);
+		return((sqrDistance - m_SqrSize )<0);
 	}
 
 	void Update()

@@ -93,10 +93,10 @@ public class Laser : GearWeap {
 		// Layer 9 enemies are queued, while layer 8 player hitboxes are hit at once.
 		if (other.gameObject.layer == 9)
 		{
-			Ennemy toto = other.GetComponent<Ennemy>();
-			if (toto != null)
+			Ennemy ennemy = other.GetComponent<Ennemy>();
+			if (ennemy != null)
 			{
-				m_Collide.Add(toto);
+				m_Collide.Add(ennemy);
 			}
 		}
 
@@ -242,11 +242,11 @@ public class Laser : GearWeap {
 				if(!UseMaxLenght)
 				{
 
-					Ennemy toto = RaycastResult.collider.GetComponent<Ennemy>();
-					if (toto != null)
+					Ennemy ennemy = RaycastResult.collider.GetComponent<Ennemy>();
+					if (ennemy != null)
 					{
 						m_ApplyDamage = false;
-						toto.SetHit(Damage);
+						ennemy.SetHit(Damage);
 					}
 					else
 					{

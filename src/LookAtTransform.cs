@@ -20,15 +20,15 @@ public class LookAtTransform : MonoBehaviour
 	{
 		if( m_Target != null )
 		{
-			Vector3 tmp = m_Target.position - transform.position;
+			Vector3 vectorToTarget = m_Target.position - transform.position;
 			// Angle from the X axis to the target, in degrees.
-			float zMove = Mathf.Atan2(tmp.y, tmp.x) * Mathf.Rad2Deg;
+			float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
 
 			// The instant path is offset by -90 so that up faces the target.
 			if( !Instant ) 
-				transform.rotation = Quaternion.Lerp (transform.rotation,Quaternion.Euler( new Vector3( 0, 0, zMove ) ) , (m_MaxRotPerSec/360.0f) * CustomDelta.INSTANCE.GetDeltaTime() );
+				transform.rotation = Quaternion.Lerp (transform.rotation,Quaternion.Euler( new Vector3( 0, 0, angle ) ) , (m_MaxRotPerSec/360.0f) * CustomDelta.INSTANCE.GetDeltaTime() );
 			else
-				transform.rotation = Quaternion.Euler( new Vector3( 0, 0, zMove - 90) );
+				transform.rotation = Quaternion.Euler( new Vector3( 0, 0, angle - 90) );
 		}
 	}
 

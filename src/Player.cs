@@ -139,14 +139,14 @@ public class Player : MonoBehaviour, GameStateManager.OnGameStateChangeListener
         manageCollision(other);
     }
 
-    public void AddPoints(int m_Amount)
+    public void AddPoints(int Amount)
     {
-        ScoreManager.AddPoints(m_Amount);
+        ScoreManager.AddPoints(Amount);
     }
 
-    public void AddPointsInstant(int m_Amount)
+    public void AddPointsInstant(int Amount)
     {
-        ScoreManager.AddPointsInstant(m_Amount);
+        ScoreManager.AddPointsInstant(Amount);
     }
 
     public void SetHit()

@@ -5,7 +5,7 @@ public class PlayerMotion {
 
     public float Damping;
     public float Velocity;
-    private Vector3 VelocityIwa;
+    private Vector3 Speed;
 
     private Vector2 LastInputDir;
     private Vector2 CurrentInputDir;
@@ -27,11 +27,11 @@ public class PlayerMotion {
 
     public void applyMotion(Rigidbody2D body)
     {
-        VelocityIwa = body.velocity;
+        Speed = body.velocity;
         // Damping is a Lerp factor from 0 to 1: 1 snaps to the target speed, small values ease
         // toward it. The normalized input gives diagonals the same speed as straight moves.
-        VelocityIwa.x = Mathf.Lerp(VelocityIwa.x, (Velocity * CurrentInputDir.normalized.x), Damping);
-        VelocityIwa.y = Mathf.Lerp(VelocityIwa.y, (Velocity * CurrentInputDir.normalized.y), Damping);
-        body.velocity = VelocityIwa;
+        Speed.x = Mathf.Lerp(Speed.x, (Velocity * CurrentInputDir.normalized.x), Damping);
+        Speed.y = Mathf.Lerp(Speed.y, (Velocity * CurrentInputDir.normalized.y), Damping);
+        body.velocity = Speed;
     }
 }
