@@ -38,7 +38,7 @@ public class CSnake : MonoBehaviour
         m_EnnemyComp.m_CurrentHP = m_SnakeParts.Length;
         for (int Iter = 0; Iter < m_SnakeParts.Length;Iter++)
         {
-            GameObject NewPart = (GameObject)Instantiate(m_SnakePartRef);
+            GameObject NewPart = Instantiate(m_SnakePartRef);
             m_SnakeParts[Iter] = NewPart.GetComponent<CSnakePart>();
             if (Iter > 0)
             { 

@@ -137,7 +137,7 @@ public class Coin : MonoBehaviour {
 
 
 								
-								distance = Vector2.SqrMagnitude (CurPos - (Vector2)GameData.INSTANCE.m_PlayerPos);
+								distance = Vector2.SqrMagnitude (CurPos - GameData.INSTANCE.m_PlayerPos);
 								
 								if (distance < m_RamassageRadius)
 								{
@@ -156,7 +156,7 @@ public class Coin : MonoBehaviour {
 								break;
 						case CoinState.Spawned:
 			CurPos = CurPos + m_CurDir * -m_Speed* CustomDelta.INSTANCE.GetDeltaTime();
-								distance = Vector2.SqrMagnitude (CurPos - (Vector2)GameData.INSTANCE.m_PlayerPos);
+								distance = Vector2.SqrMagnitude (CurPos - GameData.INSTANCE.m_PlayerPos);
 								transform.position = CurPos;
 								if (distance < m_RamassageRadius)
 								{
@@ -173,7 +173,7 @@ public class Coin : MonoBehaviour {
 								AchievementManager.INSTANCE.CheckCoinKitterAchievement(m_KiteTime);
 
 								CurPos = CurPos + (Vector2)transform.right * m_ToPlayerSpeed * CustomDelta.INSTANCE.GetDeltaTime();
-								distance = Vector2.SqrMagnitude (CurPos - (Vector2)GameData.INSTANCE.m_PlayerPos);
+								distance = Vector2.SqrMagnitude (CurPos - GameData.INSTANCE.m_PlayerPos);
 								transform.position = CurPos;
 								if (distance < m_ToReserveRadius)
 								{

@@ -17,7 +17,7 @@ public class CoinPerfTEst : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		for (int i = 0; i < m_Coins.Length; i++)
-						m_Coins [i] = Instantiate (m_CoinBase) as GameObject;
+						m_Coins [i] = Instantiate (m_CoinBase);
 		for (int i = 0; i < m_Coins.Length; i++)
 				m_Coins [i].transform.position = transform.position;
 	}
@@ -28,7 +28,7 @@ public class CoinPerfTEst : MonoBehaviour {
 		{
 			// Creates another thousand untracked copies every press.
 			for (int i = 0; i < m_Coins.Length; i++)
-				(Instantiate (m_CoinBase) as GameObject).transform.position = transform.position;
+				Instantiate (m_CoinBase).transform.position = transform.position;
 		}
 		if (Input.GetKeyDown(m_SetActive))
 		{

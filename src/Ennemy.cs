@@ -88,7 +88,7 @@ public class Ennemy : MonoBehaviour
     {
         EnnemyManager.INSTANCE.m_EnnemyList.Add(this);
         // Max HP grows by the manager multiplier, truncated: 10 with 0.25 gives 10 + 2 = 12.
-        m_MaxHP   = m_MaxHP + (int)((float)(m_MaxHP ) * EnnemyManager.INSTANCE.GetEnnemyLifeMultiplicator());
+        m_MaxHP   = m_MaxHP + (int)(m_MaxHP * EnnemyManager.INSTANCE.GetEnnemyLifeMultiplicator());
         // m_MaxHPWithRatio caps the scaled HP; any value 0 or below means no cap.
         if (m_MaxHPWithRatio > 0 && m_MaxHP > m_MaxHPWithRatio)
         {

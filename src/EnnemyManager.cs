@@ -226,16 +226,16 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
             // m_SpawnBonus needs at least two entries.
             if (m_EndGamesCount == 0 && GameData.INSTANCE.m_Players[0].DeathManager.m_LifeLeft < 3)
             {
-                GameObject spawned = (GameObject)Instantiate(m_LifeCollectible);
+                GameObject spawned = Instantiate(m_LifeCollectible);
                 spawned.transform.position = m_SpawnBonus[1].position;
-                spawned = (GameObject)Instantiate(m_WeaponCollectible);
+                spawned = Instantiate(m_WeaponCollectible);
                 spawned.transform.position = m_SpawnBonus[0].position;
             }
             else
             {
-                GameObject spawned = (GameObject)Instantiate(m_WeaponCollectible);
+                GameObject spawned = Instantiate(m_WeaponCollectible);
                 spawned.transform.position = m_SpawnBonus[0].position;
-                spawned = (GameObject)Instantiate(m_WeaponCollectible);
+                spawned = Instantiate(m_WeaponCollectible);
                 spawned.transform.position = m_SpawnBonus[1].position;
             }
         }
@@ -506,7 +506,7 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
     /// </summary>
     public  void    SpawnMob(Vector3 pos, GameObject ennemy)
     {
-        GameObject spawned = (GameObject)Instantiate(ennemy);
+        GameObject spawned = Instantiate(ennemy);
         spawned.transform.position = transform.position + pos;
     }
 
@@ -538,10 +538,10 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
             DelayBeforeStart -= CustomDelta.INSTANCE.GetDeltaTime();
             yield return new WaitForEndOfFrame();
         }
-        GameObject spawned = (GameObject)Instantiate(ennemy);
+        GameObject spawned = Instantiate(ennemy);
         if (UseLifeBar)
         {
-            m_CurentLifeBar = (GameObject)Instantiate(m_LifeBar);
+            m_CurentLifeBar = Instantiate(m_LifeBar);
             m_CurentLifeBar.GetComponent<LifeBarBoss>().SetEnnemy(spawned.GetComponent<Boss>().m_BossEnnemy);
         }
     }
@@ -583,7 +583,7 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
             // The interval is reset after the wait, not by subtracting, so time left over from the
             // last frame is dropped. Over many spawns this drift builds up against _TimeSpawned.
             _curInterval = TimeInterval;
-            GameObject spawned = (GameObject)Instantiate(ennemy);
+            GameObject spawned = Instantiate(ennemy);
             // Every prefab passed in needs an Ennemy component here. Without one, GetComponent
             // returns null and the coroutine throws at this line.
             spawned.GetComponent<Ennemy>().m_TimeSpawned = _TimeSpawned;
@@ -624,7 +624,7 @@ public class EnnemyManager : MonoBehaviour, GameStateManager.OnGameStateChangeLi
                 yield return new WaitForEndOfFrame();
             }
             _curInterval = TimeInterval;
-            GameObject spawned = (GameObject)Instantiate(ennemy);
+            GameObject spawned = Instantiate(ennemy);
             spawned.GetComponent<Ennemy>().m_TimeSpawned = _TimeSpawned;
             // The waypoints must be set before Init(true) runs, so Init sees this path.
             spawned.AddComponent<PatrolBetweenTwoPoints>().m_Waypoints = Path;

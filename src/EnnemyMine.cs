@@ -57,7 +57,7 @@ public class EnnemyMine : MonoBehaviour {
 			// same frame.
 			if(m_TimeBeforeExplosion <= 0f)
 			{
-				GameObject deathAnim = (GameObject)Instantiate(m_ExplosionAnim);
+				GameObject deathAnim = Instantiate(m_ExplosionAnim);
 				deathAnim.transform.position = transform.position;
 				
 				m_ExplosionWeapon.Shoot();
@@ -66,7 +66,7 @@ public class EnnemyMine : MonoBehaviour {
 		}
 		else
 		{				
-			GameObject deathAnim = (GameObject)Instantiate(m_DeathAnim);
+			GameObject deathAnim = Instantiate(m_DeathAnim);
 			deathAnim.transform.position = transform.position;
 
 			m_DeathWeapon.Shoot();
