@@ -52,10 +52,6 @@ public class Bullet : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		float TS = CustomDelta.INSTANCE.GetTimeScale ();
-		
-		
-		
 		// Uses the position cached after the last move, so a freshly spawned bullet relies on Init
 		// having set m_CurPos.
 		if (m_DestroyOnExitScreen && !GameData.INSTANCE.isInsideScreen (m_CurPos)) {

@@ -71,14 +71,13 @@ public class Coin : MonoBehaviour {
 
 	public void Init(Vector2 pos, Vector2 Dir, float Drag = 5.0f)
 	{
-		float TS = CustomDelta.INSTANCE.GetTimeScale ();
 		gameObject.SetActive (true);
 		transform.localRotation = new Quaternion ();
 		m_CurDir = Dir;
 		m_SpawnTarget = pos + Dir;
 		m_KiteTime = 0.0f;
 
-		m_PreviousTimeScale = TS;
+		m_PreviousTimeScale = CustomDelta.INSTANCE.GetTimeScale ();
 		
 		transform.position = pos;
 		m_State = CoinState.Spawning;
@@ -102,10 +101,6 @@ public class Coin : MonoBehaviour {
 						Hide ();
 						return;
 				}
-		float TS = CustomDelta.INSTANCE.GetTimeScale ();
-
-
-
 	
 		switch (m_State) {
 						case CoinState.Spawning:

@@ -163,8 +163,7 @@ public class WeaponListing : MonoBehaviour {
     /// </summary>
     public static T GetRandomEnum<T>()
     {
-        System.Array A = System.Enum.GetValues(typeof(T));
-        T V = (T)A.GetValue(Random.Range(1,A.Length));
-        return V;
+        System.Array values = System.Enum.GetValues(typeof(T));
+        return (T)values.GetValue(Random.Range(1,values.Length));
     }
 }
