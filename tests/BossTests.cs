@@ -19,7 +19,7 @@ public class BossTests
         return Play.Get<float>(part.m_Missile, "m_MaxRotPerSec");
     }
 
-    // Job 16: DonkeyKong comes down, patrols, throws barrels; a shot barrel spins back and stuns it; every third hit sends a laser to its slot; HP 0 spins it down with coins.
+    // DonkeyKong comes down, patrols, throws barrels; a shot barrel spins back and stuns it; every third hit sends a laser to its slot; HP 0 spins it down with coins.
     [Fact]
     public void DonkeyKongFight()
     {
@@ -77,7 +77,7 @@ public class BossTests
         Assert.Null(Play.Find<Boss>());
     }
 
-    // Job 17: the grid comes down; a shot-out row breaks and the rows above drop into it; all rows broken wins.
+    // The grid comes down; a shot-out row breaks and the rows above drop into it; all rows broken wins.
     [Fact]
     public void TetrisGridWon()
     {
@@ -145,7 +145,7 @@ public class BossTests
         Assert.Empty(Play.All<WeaponCollectable>());
     }
 
-    // Job 18: PacMan runs from blinking start points, unhurt; after its runs the fruit shows; eating it starts the spinning laser, then tired, then it leaves; HP 0 ends it.
+    // PacMan runs from blinking start points, unhurt; after its runs the fruit shows; eating it starts the spinning laser, then tired, then it leaves; HP 0 ends it.
     [Fact]
     public void PacManFight()
     {
@@ -182,7 +182,7 @@ public class BossTests
         Assert.True(Quiet.Until(() => !pac.gameObject.activeSelf, 70));
     }
 
-    // Job 19: forty parts follow the head toward the ship; all parts dead finishes the snake.
+    // Forty parts follow the head toward the ship; all parts dead finishes the snake.
     [Fact]
     public void SnakeFight()
     {
@@ -237,7 +237,7 @@ public class BossTests
         Assert.Equal(Play.Find<Player>().transform, Play.Get<Transform>(parts[1].m_Missile, "m_Target"));
     }
 
-    // Job 20: the boss life bar grows in, follows the boss's HP, and shrinks out when the boss ends.
+    // The boss life bar grows in, follows the boss's HP, and shrinks out when the boss ends.
     [Fact]
     public void LifeBarFollowsBoss()
     {
@@ -262,7 +262,7 @@ public class BossTests
         Assert.True(Quiet.Until(() => bar == null, 60));
     }
 
-    // Job 21: each boss end drops two bonuses (a life in the first cycle below three lives) and schedules the next wave; the fourth starts a harder cycle.
+    // Each boss end drops two bonuses (a life in the first cycle below three lives) and schedules the next wave; the fourth starts a harder cycle.
     [Fact]
     public void BossEndsDropBonusesAndScheduleWaves()
     {

@@ -59,7 +59,7 @@ public class EnemyTests
         return Vector2.Distance(c.transform.position, new Vector2(x, y));
     }
 
-    // Job 9: from the Game start enemies come on schedule along their paths, stop and shoot by their tables, and leave.
+    // From the Game start enemies come on schedule along their paths, stop and shoot by their tables, and leave.
     [Fact]
     public void WavesComeOnScheduleStopShootAndLeave()
     {
@@ -92,7 +92,7 @@ public class EnemyTests
         Assert.True(Vector2.Distance(last, new Vector2(0, 10)) < 0.2f);
     }
 
-    // Job 10: HP 0 gives an explosion, coins, a small shake and removal; a mine blinks before its timed blast, a shot one fires its death weapon.
+    // HP 0 gives an explosion, coins, a small shake and removal; a mine blinks before its timed blast, a shot one fires its death weapon.
     [Fact]
     public void EnemyDeathAndMines()
     {

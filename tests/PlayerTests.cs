@@ -30,7 +30,7 @@ public class PlayerTests
         return p.m_Reactors.Select(r => r.GetComponent<SpriteRenderer>().enabled).ToArray();
     }
 
-    // Job 3: the axes move the ship with damping, the sprite leans with them, one reactor flame shows;
+    // The axes move the ship with damping, the sprite leans with them, one reactor flame shows;
     // the right and top borders stop it and take its speed into them.
     [Fact]
     public void AxesMoveTheShip()
@@ -58,7 +58,7 @@ public class PlayerTests
         Assert.Equal(0, body.velocity.y);
     }
 
-    // Job 4: holding Fire1 slows time and shows a marker the axes move; release jumps there, hidden one frame.
+    // Holding Fire1 slows time and shows a marker the axes move; release jumps there, hidden one frame.
     [Fact]
     public void TeleportJumpsToTheMarker()
     {
@@ -81,7 +81,7 @@ public class PlayerTests
         Assert.False(marker.GetComponent<Renderer>().enabled);
     }
 
-    // Job 4: every teleport hides the ship for one frame, not only the first.
+    // Every teleport hides the ship for one frame, not only the first.
     [Fact]
     public void EveryTeleportHidesOneFrame()
     {
@@ -120,7 +120,7 @@ public class PlayerTests
         Assert.True(p.Teleport.Destination.position.x > 1);
     }
 
-    // Job 13: an enemy bullet, a contact and a laser hit each cost a life and its image; respawn after
+    // An enemy bullet, a contact and a laser hit each cost a life and its image; respawn after
     // its time, blinking and invulnerable; the last life ends the game.
     [Fact]
     public void PlayerDeathAndRespawn()
@@ -188,7 +188,7 @@ public class PlayerTests
         Assert.Equal(1, p.DeathManager.m_LifeLeft);
     }
 
-    // Job 11: coins near the ship fly to it (real score), then to the reserve (shown score, animated);
+    // Coins near the ship fly to it (real score), then to the reserve (shown score, animated);
     // a far coin falls.
     [Fact]
     public void CoinsFlyToShipThenReserve()
@@ -222,7 +222,7 @@ public class PlayerTests
         Assert.Single(Play.All<Coin>());
     }
 
-    // Job 12: a coin chased past the kiter time unlocks it; a first cycle of four bosses with no coin
+    // A coin chased past the kiter time unlocks it; a first cycle of four bosses with no coin
     // or no upgrade unlocks those, and not otherwise.
     [Theory]
     [InlineData(false)]
@@ -247,7 +247,7 @@ public class PlayerTests
         Assert.Equal(!collect, a.m_NoWeaponOnFirstCycleAchievementUnlocked);
     }
 
-    // Job 12: the kiter time is one chase; a coin the pool hands out again starts from zero.
+    // The kiter time is one chase; a coin the pool hands out again starts from zero.
     [Fact]
     public void CoinKiterCountsOneChase()
     {
@@ -262,7 +262,7 @@ public class PlayerTests
         Assert.False(AchievementManager.INSTANCE.m_CoinKitterAchievementUnlocked);
     }
 
-    // Job 23: slow motion slows Move, Rotate, TilingBG, AnimTimeScale (an explosion lasts 1/0.3 as long),
+    // Slow motion slows Move, Rotate, TilingBG, AnimTimeScale (an explosion lasts 1/0.3 as long),
     // CameraShake, AutoCam and LerpToPos alike; SetTimeScaleBLOCK holds against the teleport's resets;
     // CorrectError turns back.
     [Fact]
@@ -328,7 +328,7 @@ public class PlayerTests
             (cam.position - camFrom).y / camGap, (lerp.position - lerpFrom).x / lerpGap };
     }
 
-    // Job 26: LookAt and LookAtTransform aim, ChangeSprite flips under a right-facing parent,
+    // LookAt and LookAtTransform aim, ChangeSprite flips under a right-facing parent,
     // PlayerMovement eases a body by input, MovePos keeps the body on its transform, DrawGuizmoCube draws the borders.
     [Fact]
     public void SmallHelpers()

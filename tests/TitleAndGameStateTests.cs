@@ -16,7 +16,7 @@ public class TitleAndGameStateTests
         GameStateManager.getIstance().setGameState(GameStateManager.GameState.GAME_OVER);
     }
 
-    // Job 1: sign-in answer opens the name canvas, errors, name stored, INSERT COIN, Submit loads Game.
+    // Sign-in answer opens the name canvas, errors, name stored, INSERT COIN, Submit loads Game.
     [Fact]
     public void TitleAsksANameThenStartsTheGame()
     {
@@ -79,7 +79,7 @@ public class TitleAndGameStateTests
         Assert.False(PlayerPrefs.HasKey("playerName"));
     }
 
-    // Job 2: 1024 by 1280 full screen and a 3:4 pillarbox; a taller window gets a letterbox.
+    // 1024 by 1280 full screen and a 3:4 pillarbox; a taller window gets a letterbox.
     [Fact]
     public void ScreenIsSetAndCameraBoxedToThreeByFour()
     {
@@ -100,7 +100,7 @@ public class TitleAndGameStateTests
         Assert.Equal((0f, 1f), (r.x, r.width));
     }
 
-    // Job 14: the last life shows INSERT COIN, hides the ship, stops the waves; Submit reloads Game.
+    // The last life shows INSERT COIN, hides the ship, stops the waves; Submit reloads Game.
     [Fact]
     public void LastLifeEndsTheGameAndSubmitRestarts()
     {
@@ -139,7 +139,7 @@ public class TitleAndGameStateTests
         Assert.Equal(1, Application.loadedLevel);
     }
 
-    // Job 15: game over posts the score under the stored name; the answers bring the ten best as rows and
+    // Game over posts the score under the stored name; the answers bring the ten best as rows and
     // show the new best on the game-over screen; the best is kept.
     [Fact]
     public void GameOverPostsScoreAndShowsTheTenBest()
@@ -217,7 +217,7 @@ public class TitleAndGameStateTests
         Assert.Equal(("AAA", "650"), (board.Names[0].text, board.Scores[0].text));
     }
 
-    // Job 22: Escape opens on No, Horizontal switches to Yes, Submit on Yes quits.
+    // Escape opens on No, Horizontal switches to Yes, Submit on Yes quits.
     [Fact]
     public void PauseMenuQuitsOnYes()
     {
@@ -252,7 +252,7 @@ public class TitleAndGameStateTests
         Assert.False(Host.Quit);
     }
 
-    // Job 24: T saves Screen_N.png; auto mode saves Bullets_N.png every m_SkipFrame frames.
+    // T saves Screen_N.png; auto mode saves Bullets_N.png every m_SkipFrame frames.
     [Fact]
     public void ScreenshotsAreSaved()
     {
@@ -279,7 +279,7 @@ public class TitleAndGameStateTests
         }
     }
 
-    // Job 25: the boss result panel and the brief show appear, a new call restarts the time, then they hide.
+    // The boss result panel and the brief show appear, a new call restarts the time, then they hide.
     [Fact]
     public void BossResultAndBriefShowHideAfterTheirTime()
     {
@@ -304,7 +304,7 @@ public class TitleAndGameStateTests
         Assert.False(result.m_Pannel.activeSelf);
     }
 
-    // Job 27: I makes a thousand copies, O switches the thousand off and on, P spawns a thousand from the pool.
+    // I makes a thousand copies, O switches the thousand off and on, P spawns a thousand from the pool.
     [Fact]
     public void CoinPerfKeys()
     {

@@ -18,7 +18,7 @@ public class WeaponTests
         return Play.All<Bullet>().Where(b => b.m_Type == type).ToArray();
     }
 
-    // Job 5: Fire2 fires the primary, the secondary and the drone; a hit takes HP and flashes the enemy;
+    // Fire2 fires the primary, the secondary and the drone; a hit takes HP and flashes the enemy;
     // release stops; bullets leaving the screen go back to their pool.
     [Fact]
     public void Fire2ShootsEverything()
@@ -90,7 +90,7 @@ public class WeaponTests
         Assert.True(above.m_CurrentHP < above.m_MaxHP);
     }
 
-    // Job 6: a laser beam stops at the first enemy and damages it by ticks (the laser drone, beside the
+    // A laser beam stops at the first enemy and damages it by ticks (the laser drone, beside the
     // ship's gun line).
     [Fact]
     public void LaserStopsAtFirstEnemyAndTicks()
@@ -133,7 +133,7 @@ public class WeaponTests
         Assert.Equal(new float[] { 2, 2, 2, 1, 0 }, foes.Select(f => f.m_CurrentHP));
     }
 
-    // Job 7: a player missile turns toward the closest enemy and retargets when it dies; an enemy
+    // A player missile turns toward the closest enemy and retargets when it dies; an enemy
     // missile aims at the player.
     [Fact]
     public void MissilesHomeOnClosestAndRetarget()
@@ -157,7 +157,7 @@ public class WeaponTests
         Assert.Same(next.transform, Play.Get<Transform>(missile, "m_Target"));
     }
 
-    // Job 8: K drops a weapon pickup that falls; flying into it upgrades the ship; a life pickup gives a
+    // K drops a weapon pickup that falls; flying into it upgrades the ship; a life pickup gives a
     // lost life back.
     [Fact]
     public void PickupsUpgradeAndHeal()
