@@ -69,7 +69,7 @@ public class Coin : MonoBehaviour {
 		gameObject.SetActive (false);
 	}
 
-	public void Init(Vector2 pos, Vector2 Dir, float Drag = 5.0f)
+	public void Init(Vector2 pos, Vector2 Dir, float Drag = m_PopDrag)
 	{
 		gameObject.SetActive (true);
 		transform.localRotation = new Quaternion ();
