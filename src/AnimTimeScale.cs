@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class AnimTimeScale : MonoBehaviour
 {
-    Animation m_Animator;
+    Animation m_Animation;
 
     float m_PreviousTS = -1.0f;
     public float m_SpeedMult = 1.0f;
@@ -10,9 +10,9 @@ public class AnimTimeScale : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        m_Animator = GetComponent<Animation>();
+        m_Animation = GetComponent<Animation>();
         m_PreviousTS = CustomDelta.INSTANCE.GetTimeScale();
-        m_Animator["0"].speed = m_PreviousTS * m_SpeedMult;
+        m_Animation["0"].speed = m_PreviousTS * m_SpeedMult;
     }
 	
 	// Update is called once per frame
@@ -24,7 +24,7 @@ public class AnimTimeScale : MonoBehaviour
         if (m_PreviousTS != NewTS)
         {
             m_PreviousTS = NewTS;
-            m_Animator["0"].speed = NewTS * m_SpeedMult;
+            m_Animation["0"].speed = NewTS * m_SpeedMult;
         }
 	}
 }

@@ -105,10 +105,10 @@ public class Ennemy : MonoBehaviour
         // Layer 8 is what this code treats as the player layer; touching it hits the player.
         if (other.gameObject.layer == 8)
         {
-            PlayerHitBox m = other.GetComponent<PlayerHitBox>();
-            if (m != null)
+            PlayerHitBox player = other.GetComponent<PlayerHitBox>();
+            if (player != null)
             {
-                m.SetHit();
+                player.SetHit();
             }
         }
     }

@@ -117,7 +117,7 @@ public class Laser : GearWeap {
 		if(m_Collide.Count>0)
 		{
 			float dist = 0;
-			float maxDist;
+			float minDist;
 			
 			float[] distList=new float[m_Collide.Count];
 			Ennemy[] ennemyList = new Ennemy[m_Collide.Count];
@@ -140,14 +140,14 @@ public class Laser : GearWeap {
 			int imin=0;
 			for(int j = 0; j<i; j++)
 			{
-				maxDist = -1;
+				minDist = -1;
 				for(int k=0; k<i; k++)
 				{
 					if(distList[k]!=-1)
 					{
-						if(maxDist==-1 || maxDist>=distList[k])
+						if(minDist==-1 || minDist>=distList[k])
 						{
-							maxDist = distList[k];
+							minDist = distList[k];
 							imin=k;
 						}
 					}
